@@ -39,17 +39,17 @@ namespace Example1
             {
                 // This reads sym3 again with a separate call instead of taking it from the sector
                 // result. Nothing happens unless that read succeeds.
-                Retcode = Connect1.ReadSymbolValue("Application.PLC_PRG.sym3", ref Value);
-                if (Retcode == ADC_ErrorCode.ADSERR_NO_ERROR)
+                Retcode = Connect1.ReadSymbolValue("Application.PLC_PRG.sym3", out Value);
+                if (Retcode == ADC_ErrorCode.ADC_SUCCESS)
                 {
-                    ADCTool.ByteArrayConvertToUint32Array(Value, ref Value1);
+                    ADCTool.ByteArrayConvertToUint32Array(Value, out Value1);
                     // Only element 0 is tested and written back, so a write happens only when the
                     // first value read is exactly 1000. After the write it reads 1100, and the
                     // next poll leaves it alone.
                     if (Value1[0] == 1000)
                     {
                         Value1[0] = 1100;
-                        ADCTool.Uint32ArrayConvertToByteArray(Value1, ref Value);
+                        ADCTool.Uint32ArrayConvertToByteArray(Value1, out Value);
                         Connect1.WriteSymbolValue("Application.PLC_PRG.sym3", Value, SymdataWriteCompleted);
                     }
                 }
@@ -65,16 +65,16 @@ namespace Example1
             ushort[] Value1 = null;
             if (i_lResult == 0)
             {
-                Retcode = Connect1.ReadSingleMemoryValue("%MW0", ref Value);
-                if (Retcode == ADC_ErrorCode.ADSERR_NO_ERROR)
+                Retcode = Connect1.ReadSingleMemoryValue("%MW0", out Value);
+                if (Retcode == ADC_ErrorCode.ADC_SUCCESS)
                 {
-                    ADCTool.ByteArrayConvertToUint16Array(Value, ref Value1);
+                    ADCTool.ByteArrayConvertToUint16Array(Value, out Value1);
                     // Only the first 16-bit word at %MW0 is tested. A value of 1000 is replaced
                     // with 1200 and written back; any other value leaves the block untouched.
                     if (Value1[0] == 1000)
                     {
                         Value1[0] = 1200;
-                        ADCTool.Uint16ArrayConvertToByteArray(Value1, ref Value);
+                        ADCTool.Uint16ArrayConvertToByteArray(Value1, out Value);
                         Connect1.WriteSingleMemoryValue("%MW0", Value, MemdataWriteCompleted);
                     }
                 }
@@ -109,7 +109,7 @@ namespace Example1
                 Connect1.TransactTimeout = 1000;
 
                 //the AddDataConnect function weill be successful during the Active ADC
-                if (theADC.AddDataConnect(Connect1) == ADC_ErrorCode.ADSERR_NO_ERROR)
+                if (theADC.AddDataConnect(Connect1) == ADC_ErrorCode.ADC_SUCCESS)
                 {
                     //create a symdata sector to get some symdata values
                     SymdataSector SymdataSector1 = new SymdataSector("SymSec");
@@ -128,10 +128,10 @@ namespace Example1
                     theADC.ShowConnection();
 
                     //the StartDataPolling function will be successful if the PLC is running
-                    if (theADC.StartDataPolling() == ADC_ErrorCode.ADSERR_NO_ERROR)
+                    if (theADC.StartDataPolling() == ADC_ErrorCode.ADC_SUCCESS)
                     {
                         // Low priority is set only after polling has started successfully.
-                        theADC.SetADCPriority(ADCBasic.ADC_Priority.ADC_PRIORITY_LOW);
+                        theADC.SetADCPriority(ADCBasic.ADC_Priority.LOWEST);
                         Console.WriteLine("ADC start polling data...");
                         Console.WriteLine("Press <ESC> to stop...");
                         ConsoleKeyInfo cki;

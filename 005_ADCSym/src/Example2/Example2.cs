@@ -17,7 +17,7 @@ namespace Example2
                 // waiting for a key.
                 if (mADC.StartDataPolling() == 0)
                 {
-                    mADC.SetADCPriority(ADCBasic.ADC_Priority.ADC_PRIORITY_IMAGE);                    
+                    mADC.SetADCPriority(ADCBasic.ADC_Priority.NORMAL);                    
                     mADC.ShowConnection();                        
                     Console.WriteLine("ADC start polling data...");
                     Console.WriteLine("Press <ESC> to stop...");
