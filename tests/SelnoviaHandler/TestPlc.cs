@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+
+namespace Tests.SelnoviaHandler
+{
+    /// <summary>
+    /// The simulated PLC of the SelnoviaHandler stand-in, one per test process: call Ensure() before
+    /// any native call (e.g. in each test class's constructor). The first call writes Symbols to a
+    /// temporary file and points SELNOVIA_PLC at it; the library reads that file on its first call.
+    /// </summary>
+    public static class TestPlc
+    {
+        /// <summary>
+        /// One "&lt;symbol&gt; &lt;TYPE&gt; &lt;value&gt;" or "&lt;%MBn|%MWn|%MDn&gt; &lt;value&gt;" per line;
+        /// add the symbols your tests need.
+        /// </summary>
+        public const string Symbols = @"
+Application.PLC_PRG.sym1 INT 12
+Application.PLC_PRG.sym2 REAL 3.5
+Application.PLC_PRG.sym3 UDINT 1000
+Application.Test.u32 UDINT 7
+Application.Test.lreal LREAL 0
+Application.Test.str STRING start text
+%MW0 1000
+";
+        private static readonly string PlcFile;
+
+        // Runs once, on the first call of Ensure().
+        static TestPlc()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "selnovia-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            PlcFile = Path.Combine(dir, "SelnoviaPlc.txt");
+            File.WriteAllText(PlcFile, Symbols);
+            Environment.SetEnvironmentVariable("SELNOVIA_PLC", PlcFile);
+        }
+
+        /// <summary>Returns the PLC file's path.</summary>
+        public static string Ensure()
+        {
+            return PlcFile;
+        }
+    }
+}
