@@ -241,31 +241,31 @@ namespace TelleTra
             dst = new byte[0];
             switch ((int)typeID )
             {
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_BOOL:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_BYTE:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_USINT:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_SINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_BOOL:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_BYTE:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_USINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_SINT:
                     dst = new byte[1];
                     break;
 
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_UINT:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_INT:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_WORD:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_UINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_INT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_WORD:
                     dst = new byte[2];
                     break;
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_DINT:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_UDINT:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_DWORD:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_REAL:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_DINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_UDINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_DWORD:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_REAL:
                     dst = new byte[4];
                     break;
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_LREAL:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_LINT:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_ULINT:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_LWORD:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_LREAL:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_LINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_ULINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_LWORD:
                     dst = new byte[8];
                     break;
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_STRING:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_STRING:
                     dst = new byte[256];
                     break;
                 default:
@@ -287,35 +287,35 @@ namespace TelleTra
 
             switch ((int)typeID)
             {
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_BOOL:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_BYTE:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_USINT:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_SINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_BOOL:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_BYTE:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_USINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_SINT:
                     if (len < 1) return;
                     Array.Copy(src, 0, dst, 0, 1);
                     break;
 
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_UINT:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_INT:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_WORD:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_UINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_INT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_WORD:
                     if (len < 2) return;
                     Array.Copy(src, 0, dst, 0, 2);
                     break;
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_DINT:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_UDINT:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_DWORD:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_REAL:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_DINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_UDINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_DWORD:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_REAL:
                     if (len < 4) return;
                     Array.Copy(src, 0, dst, 0, 4);
                     break;
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_LREAL:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_LINT:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_ULINT:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_LWORD:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_LREAL:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_LINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_ULINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_LWORD:
                     if (len < 8) return;
                     Array.Copy(src, 0, dst, 0, 8);
                     break;
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_STRING:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_STRING:
                     if (len < 256) return;
                     Array.Copy(src, 0, dst, 0, 256);
                     break;
@@ -337,47 +337,47 @@ namespace TelleTra
             if (rawData == null) return result;
             switch ((int)typeID)
             {
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_BOOL:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_BYTE:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_USINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_BOOL:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_BYTE:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_USINT:
                     // A BOOL prints as its byte value, such as "1", not "True".
                     result = rawData[0].ToString();
                     break;
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_UINT:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_WORD:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_UINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_WORD:
                     result = BitConverter.ToUInt16(rawData, 0).ToString();
                     break;
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_UDINT:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_DWORD:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_UDINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_DWORD:
                     result = BitConverter.ToUInt32(rawData, 0).ToString();
                     break;
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_ULINT:
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_LWORD:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_ULINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_LWORD:
                     result = BitConverter.ToUInt64(rawData, 0).ToString();
                     break;
 
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_SINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_SINT:
                     result = ((sbyte)(rawData[0])).ToString();
                     break;
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_INT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_INT:
                     result = BitConverter.ToInt16(rawData, 0).ToString();
                     break;
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_DINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_DINT:
                     result = BitConverter.ToInt32(rawData, 0).ToString();
                     break;
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_LINT:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_LINT:
                     result = BitConverter.ToInt64(rawData, 0).ToString();
                     break;
 
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_LREAL:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_LREAL:
                     result = BitConverter.ToDouble(rawData, 0).ToString();
                     break;
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_REAL:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_REAL:
                     // G10 keeps ten significant digits, so 0.1f prints as "0.1000000015" rather
                     // than "0.1".
                     result = BitConverter.ToSingle(rawData, 0).ToString("G10");
                     break;
-                case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_STRING:
+                case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_STRING:
                     // Text ends at the first NUL. The rest of the 256-byte buffer is ignored.
                     string[] tmp = Encoding.UTF8.GetString(rawData).Split('\0');
                     result = tmp[0];
@@ -404,22 +404,22 @@ namespace TelleTra
             {
                 switch ((int)typeID)
                 {
-                    case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_BOOL:
-                    case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_BYTE:
-                    case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_USINT:
+                    case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_BOOL:
+                    case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_BYTE:
+                    case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_USINT:
                         result = uint.Parse(rawData);
                         break;
-                    case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_UINT:
-                    case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_WORD:
+                    case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_UINT:
+                    case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_WORD:
                         result = uint.Parse(rawData);
                         break;
-                    case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_UDINT:
-                    case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_DWORD:
+                    case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_UDINT:
+                    case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_DWORD:
                         result = uint.Parse(rawData);
                         break;
 
 
-                    case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_SINT:
+                    case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_SINT:
                         // Only the lowest byte is set, with no sign extension: "-1" gives 255, not
                         // 4294967295.
                         sbyte b_sint = sbyte.Parse(rawData);
@@ -427,19 +427,19 @@ namespace TelleTra
                         arr1[0] = (byte)b_sint;
                         result = BitConverter.ToUInt32(arr1, 0);
                         break;
-                    case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_INT:
+                    case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_INT:
                         Int16 b_int = Int16.Parse(rawData);
                         // Reinterprets the two bytes as unsigned: "-1" gives 65535.
                         result = BitConverter.ToUInt16(BitConverter.GetBytes(b_int), 0);
                         break;
-                    case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_DINT:
+                    case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_DINT:
                         Int32 b_dint = Int32.Parse(rawData);
                         // Reinterprets the four bytes as unsigned: "-1" gives 4294967295.
                         result = BitConverter.ToUInt32(BitConverter.GetBytes(b_dint), 0);
                         break;
 
 
-                    case (int)AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_REAL:
+                    case (int)AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_REAL:
                         // float.Parse uses the current culture, as does the text written by
                         // changeFormatToString. The result is the float's bits, so "1" gives
                         // 1065353216 (0x3F800000).
@@ -477,7 +477,7 @@ namespace TelleTra
         }
 
         /// <summary>
-        /// Returns the last '_' segment of the enum name, so PLC_TYPE_DINT gives "DINT". An id with
+        /// Returns the last '_' segment of the enum name, so DATATYPE_DINT gives "DINT". An id with
         /// no enum name prints as a number, which is returned whole.
         /// </summary>
         public static string typeIDToString(UInt32 typeID)
@@ -511,48 +511,48 @@ namespace TelleTra
 
             switch (typeID)
             {
-                case AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_BOOL:
+                case AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_BOOL:
                     result = "Boolean";
                     break;
                 //*******************************************************************************
-                case AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_BYTE:
-                case AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_USINT:
+                case AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_BYTE:
+                case AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_USINT:
                     result = "UInt8";
                     break;
-                case AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_UINT:
-                case AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_WORD:
+                case AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_UINT:
+                case AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_WORD:
                     result = "UInt16";
                     break;
-                case AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_UDINT:
-                case AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_DWORD:
+                case AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_UDINT:
+                case AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_DWORD:
                     result = "UInt32";
                     break;
-                case AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_ULINT:
-                case AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_LWORD:
+                case AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_ULINT:
+                case AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_LWORD:
                     result = "UInt64";
                     break;
                 //*******************************************************************************
-                case AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_SINT:
+                case AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_SINT:
                     result = "Int8";
                     break;
-                case AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_INT:
+                case AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_INT:
                     result = "Int16";
                     break;
-                case AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_DINT:
+                case AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_DINT:
                     result = "Int32";
                     break;
-                case AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_LINT:
+                case AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_LINT:
                     result = "Int64";
                     break;
 
                 //*******************************************************************************
-                case AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_LREAL:
+                case AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_LREAL:
                     result = "Double";
                     break;
-                case AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_REAL:
+                case AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_REAL:
                     result = "Float";
                     break;
-                case AltaDor.PlcLibrary.PlcTypeClass.PLC_TYPE_STRING:
+                case AltaDor.PlcLibrary.PlcTypeClass.DATATYPE_STRING:
                     result = "String";
                     break;
                 default:

@@ -1,4 +1,4 @@
-using ClsCommon;
+using static TelleTra.ClsCommon;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

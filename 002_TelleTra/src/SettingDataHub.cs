@@ -18,9 +18,7 @@ using System.Xml.Serialization;
 using System.IO;
 using WISEPaaS.DataHub.Edge.DotNet.SDK;
 using WISEPaaS.DataHub.Edge.DotNet.SDK.Model;
-using WISEPaaS.DataHub.Edge.DotNet.SDK.Model.Log;
-using WISEPaaS.DataHub.Edge.DotNet.SDK.Common;
-using ClsCommon;
+using static TelleTra.ClsCommon;
 using static AltaDor.PlcLibrary;
 
 namespace TelleTra
@@ -523,8 +521,8 @@ namespace TelleTra
 
         private void toolAddSym_Click(object sender, EventArgs e)
         {
-            FormSymbolSel frmSelSym = new FormSymbolSel(m_PLCAry);
-            frmSelSym.ApplyClick += new FormSymbolSel.EventHandler_ApplyClick(frmSelSym_ApplyAddSymClick);
+            FormSymbolGroupSel frmSelSym = new FormSymbolGroupSel(m_PLCAry);
+            frmSelSym.ApplyClick += new FormSymbolGroupSel.EventHandler_ApplyClick(frmSelSym_ApplyAddSymClick);
             frmSelSym.ShowDialog();
             frmSelSym.Dispose();
             frmSelSym = null;
@@ -762,7 +760,7 @@ namespace TelleTra
                                     for (int c = 0; c < plcsym_each.Value.Count; c++)
                                     {
                                         PubSubItem sym = plcsym_each.Value[c];
-                                        if (sym.strPrevPubValue != sym.strCurrSymReadValue && sym.ulTypeId != (uint)PlcTypeClass.PLCTYPE_INVALID)
+                                        if (sym.strPrevPubValue != sym.strCurrSymReadValue && sym.ulTypeId != (uint)PlcTypeClass.DATATYPE_UNKNOWN)
                                         {
                                             try
                                             {
@@ -774,44 +772,44 @@ namespace TelleTra
                                                 };
                                                 switch (sym.ulTypeId)
                                                 {
-                                                    case (uint)PlcTypeClass.PLCTYPE_BOOL:
+                                                    case (uint)PlcTypeClass.DATATYPE_BOOL:
                                                         tag.Value = sym.rawData[0] % 2;
                                                         break;
-                                                    case (uint)PlcTypeClass.PLCTYPE_BYTE:
-                                                    case (uint)PlcTypeClass.PLCTYPE_USINT:
+                                                    case (uint)PlcTypeClass.DATATYPE_BYTE:
+                                                    case (uint)PlcTypeClass.DATATYPE_USINT:
                                                         tag.Value = sym.rawData[0];
                                                         break;
-                                                    case (uint)PlcTypeClass.PLCTYPE_WORD:
-                                                    case (uint)PlcTypeClass.PLCTYPE_UINT:
+                                                    case (uint)PlcTypeClass.DATATYPE_WORD:
+                                                    case (uint)PlcTypeClass.DATATYPE_UINT:
                                                         tag.Value = BitConverter.ToUInt16(sym.rawData, 0);
                                                         break;
-                                                    case (uint)PlcTypeClass.PLCTYPE_DWORD:
-                                                    case (uint)PlcTypeClass.PLCTYPE_UDINT:
+                                                    case (uint)PlcTypeClass.DATATYPE_DWORD:
+                                                    case (uint)PlcTypeClass.DATATYPE_UDINT:
                                                         tag.Value = BitConverter.ToUInt32(sym.rawData, 0);
                                                         break;
-                                                    case (uint)PlcTypeClass.PLCTYPE_LWORD:
-                                                    case (uint)PlcTypeClass.PLCTYPE_ULINT:
+                                                    case (uint)PlcTypeClass.DATATYPE_LWORD:
+                                                    case (uint)PlcTypeClass.DATATYPE_ULINT:
                                                         tag.Value = BitConverter.ToUInt64(sym.rawData, 0);
                                                         break;
-                                                    case (uint)PlcTypeClass.PLCTYPE_SINT:
+                                                    case (uint)PlcTypeClass.DATATYPE_SINT:
                                                         tag.Value = (sbyte)sym.rawData[0];
                                                         break;
-                                                    case (uint)PlcTypeClass.PLCTYPE_INT:
+                                                    case (uint)PlcTypeClass.DATATYPE_INT:
                                                         tag.Value = BitConverter.ToInt16(sym.rawData, 0);
                                                         break;
-                                                    case (uint)PlcTypeClass.PLCTYPE_DINT:
+                                                    case (uint)PlcTypeClass.DATATYPE_DINT:
                                                         tag.Value = BitConverter.ToInt32(sym.rawData, 0);
                                                         break;
-                                                    case (uint)PlcTypeClass.PLCTYPE_LINT:
+                                                    case (uint)PlcTypeClass.DATATYPE_LINT:
                                                         tag.Value = BitConverter.ToInt64(sym.rawData, 0);
                                                         break;
-                                                    case (uint)PlcTypeClass.PLCTYPE_LREAL:
+                                                    case (uint)PlcTypeClass.DATATYPE_LREAL:
                                                         tag.Value = BitConverter.ToDouble(sym.rawData, 0);
                                                         break;
-                                                    case (uint)PlcTypeClass.PLCTYPE_REAL:
+                                                    case (uint)PlcTypeClass.DATATYPE_REAL:
                                                         tag.Value = BitConverter.ToSingle(sym.rawData, 0);
                                                         break;
-                                                    case (uint)PlcTypeClass.PLCTYPE_STRING:
+                                                    case (uint)PlcTypeClass.DATATYPE_STRING:
                                                         tag.Value = sym.strCurrSymReadValue;
                                                         break;
                                                     default:
@@ -890,24 +888,24 @@ namespace TelleTra
 
                                                             switch (sym.ulTypeId)
                                                             {
-                                                                case (uint)PlcTypeClass.PLCTYPE_BOOL:
-                                                                case (uint)PlcTypeClass.PLCTYPE_BYTE:
-                                                                case (uint)PlcTypeClass.PLCTYPE_USINT:
+                                                                case (uint)PlcTypeClass.DATATYPE_BOOL:
+                                                                case (uint)PlcTypeClass.DATATYPE_BYTE:
+                                                                case (uint)PlcTypeClass.DATATYPE_USINT:
                                                                     byte bval = byte.Parse(val);
                                                                     u32WriteData[0] = bval;
                                                                     break;
-                                                                case (uint)PlcTypeClass.PLCTYPE_WORD:
-                                                                case (uint)PlcTypeClass.PLCTYPE_UINT:
+                                                                case (uint)PlcTypeClass.DATATYPE_WORD:
+                                                                case (uint)PlcTypeClass.DATATYPE_UINT:
                                                                     ushort wval = ushort.Parse(val);
                                                                     u32WriteData[0] = wval;
                                                                     break;
-                                                                case (uint)PlcTypeClass.PLCTYPE_DWORD:
-                                                                case (uint)PlcTypeClass.PLCTYPE_UDINT:
+                                                                case (uint)PlcTypeClass.DATATYPE_DWORD:
+                                                                case (uint)PlcTypeClass.DATATYPE_UDINT:
                                                                     uint dwval = uint.Parse(val);
                                                                     u32WriteData[0] = dwval;
                                                                     break;
-                                                                case (uint)PlcTypeClass.PLCTYPE_LWORD:
-                                                                case (uint)PlcTypeClass.PLCTYPE_ULINT:
+                                                                case (uint)PlcTypeClass.DATATYPE_LWORD:
+                                                                case (uint)PlcTypeClass.DATATYPE_ULINT:
                                                                     ulong qwval = ulong.Parse(val);
                                                                     byte[] bitleqw = BitConverter.GetBytes(qwval);
                                                                     for (int i = 0; i < u32WriteData.Length; i++)
@@ -915,19 +913,19 @@ namespace TelleTra
                                                                         u32WriteData[i] = BitConverter.ToUInt32(bitleqw, i * 4);
                                                                     }
                                                                     break;
-                                                                case (uint)PlcTypeClass.PLCTYPE_SINT:
+                                                                case (uint)PlcTypeClass.DATATYPE_SINT:
                                                                     sbyte sival = sbyte.Parse(val);
                                                                     u32WriteData[0] = (uint)sival;
                                                                     break;
-                                                                case (uint)PlcTypeClass.PLCTYPE_INT:
+                                                                case (uint)PlcTypeClass.DATATYPE_INT:
                                                                     short ival = short.Parse(val);
                                                                     u32WriteData[0] = (uint)ival;
                                                                     break;
-                                                                case (uint)PlcTypeClass.PLCTYPE_DINT:
+                                                                case (uint)PlcTypeClass.DATATYPE_DINT:
                                                                     int dival = int.Parse(val);
                                                                     u32WriteData[0] = (uint)dival;
                                                                     break;
-                                                                case (uint)PlcTypeClass.PLCTYPE_LINT:
+                                                                case (uint)PlcTypeClass.DATATYPE_LINT:
                                                                     long lival = long.Parse(val);
                                                                     byte[] bitlei = BitConverter.GetBytes(lival);
                                                                     for (int i = 0; i < u32WriteData.Length; i++)
@@ -935,13 +933,13 @@ namespace TelleTra
                                                                         u32WriteData[i] = BitConverter.ToUInt32(bitlei, i * 4);
                                                                     }
                                                                     break;
-                                                                case (uint)PlcTypeClass.PLCTYPE_REAL:
+                                                                case (uint)PlcTypeClass.DATATYPE_REAL:
                                                                     float fval = float.Parse(val);
                                                                     byte[] bitf = BitConverter.GetBytes(fval);
                                                                     var ifval = BitConverter.ToUInt32(bitf, 0);
                                                                     u32WriteData[0] = ifval;
                                                                     break;
-                                                                case (uint)PlcTypeClass.PLCTYPE_LREAL:
+                                                                case (uint)PlcTypeClass.DATATYPE_LREAL:
                                                                     double dbval = double.Parse(val);
                                                                     byte[] bitdb = BitConverter.GetBytes(dbval);
                                                                     for (int i = 0; i < u32WriteData.Length; i++)
@@ -955,9 +953,9 @@ namespace TelleTra
 
                                                             sWinVarAry[0] = sym.sSymbolName;
                                                             u32dataSize[0] = sym.uiValueSize;
-                                                            if (sym.ulTypeId == (uint)PlcTypeClass.PLCTYPE_BOOL) u32WriteData[0] = u32WriteData[0] % 2;
+                                                            if (sym.ulTypeId == (uint)PlcTypeClass.DATATYPE_BOOL) u32WriteData[0] = u32WriteData[0] % 2;
                                                             uint ret;
-                                                            if (sym.ulTypeId == (uint)PlcTypeClass.PLCTYPE_STRING)
+                                                            if (sym.ulTypeId == (uint)PlcTypeClass.DATATYPE_STRING)
                                                             {
                                                                 ret = SelnoviaHandlerSyncWriteVarToPlc2(m_plchandle[plcsym_each.Key], sym.sSymbolName, val, sym.uiValueSize);
                                                             }

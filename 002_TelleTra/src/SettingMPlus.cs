@@ -560,7 +560,7 @@ namespace TelleTra
 
         private void toolAddSym_Click(object sender, EventArgs e)
         {
-            var frmSelSym = new FormSymbolSel(m_PLCAry);
+            var frmSelSym = new FormSymbolGroupSel(m_PLCAry);
             frmSelSym.ApplyClick += frmSelSym_ApplyAddSymClick;
             frmSelSym.ShowDialog();
             frmSelSym.Dispose();
@@ -822,8 +822,8 @@ namespace TelleTra
                                     // value sent.
                                     if (psitem.strPrevPubValue == psitem.strCurrSymReadValue)
                                         continue;
-                                    // Array variables are never published.
-                                    if (psitem.ulTypeId == (UInt32)PlcTypeClass.PLC_TYPE_ARRAY)
+                                    // Symbols of unknown type are never published.
+                                    if (psitem.ulTypeId == (UInt32)PlcTypeClass.DATATYPE_UNKNOWN)
                                         continue;
 
                                     try
@@ -838,50 +838,50 @@ namespace TelleTra
                                         };
                                         switch ((PlcTypeClass)psitem.ulTypeId)
                                         {
-                                            case PlcTypeClass.PLC_TYPE_BOOL:
+                                            case PlcTypeClass.DATATYPE_BOOL:
                                                 // BOOL publishes only the low bit of the first raw
                                                 // byte, so any odd byte gives 1.
                                                 tag.Value = psitem.rawData[0]%2;
                                                 break;
-                                            case PlcTypeClass.PLC_TYPE_USINT:
-                                            case PlcTypeClass.PLC_TYPE_BYTE:
+                                            case PlcTypeClass.DATATYPE_USINT:
+                                            case PlcTypeClass.DATATYPE_BYTE:
                                                 tag.Value = psitem.rawData[0];
                                                 break;
-                                            case PlcTypeClass.PLC_TYPE_INT8:
+                                            case PlcTypeClass.DATATYPE_SINT:
                                                 tag.Value = (sbyte)psitem.rawData[0];
                                                 break;
-                                            case PlcTypeClass.PLC_TYPE_UINT:
-                                            case PlcTypeClass.PLC_TYPE_WORD:
+                                            case PlcTypeClass.DATATYPE_UINT:
+                                            case PlcTypeClass.DATATYPE_WORD:
                                                 // BitConverter reads in machine byte order starting
                                                 // at offset 0. It throws if rawData is shorter than
                                                 // the type, and the catch then logs the item and
                                                 // moves on.
                                                 tag.Value = BitConverter.ToUInt16(psitem.rawData, 0);
                                                 break;
-                                            case PlcTypeClass.PLC_TYPE_INT16:
+                                            case PlcTypeClass.DATATYPE_INT:
                                                 tag.Value = BitConverter.ToInt16(psitem.rawData, 0);
                                                 break;
-                                            case PlcTypeClass.PLC_TYPE_UDINT:
-                                            case PlcTypeClass.PLC_TYPE_DWORD:
+                                            case PlcTypeClass.DATATYPE_UDINT:
+                                            case PlcTypeClass.DATATYPE_DWORD:
                                                 tag.Value = BitConverter.ToUInt32(psitem.rawData, 0);
                                                 break;
-                                            case PlcTypeClass.PLC_TYPE_INT32:
+                                            case PlcTypeClass.DATATYPE_DINT:
                                                 tag.Value = BitConverter.ToInt32(psitem.rawData, 0);
                                                 break;
-                                            case PlcTypeClass.PLC_TYPE_ULINT:
-                                            case PlcTypeClass.PLC_TYPE_LWORD:
+                                            case PlcTypeClass.DATATYPE_ULINT:
+                                            case PlcTypeClass.DATATYPE_LWORD:
                                                 tag.Value = BitConverter.ToUInt64(psitem.rawData, 0);
                                                 break;
-                                            case PlcTypeClass.PLC_TYPE_INT64:
+                                            case PlcTypeClass.DATATYPE_LINT:
                                                 tag.Value = BitConverter.ToInt64(psitem.rawData, 0);
                                                 break;
-                                            case PlcTypeClass.PLC_TYPE_REAL:
+                                            case PlcTypeClass.DATATYPE_REAL:
                                                 tag.Value = BitConverter.ToSingle(psitem.rawData, 0);
                                                 break;
-                                            case PlcTypeClass.PLC_TYPE_LREAL:
+                                            case PlcTypeClass.DATATYPE_LREAL:
                                                 tag.Value = BitConverter.ToDouble(psitem.rawData, 0);
                                                 break;
-                                            case PlcTypeClass.PLC_TYPE_STRING:
+                                            case PlcTypeClass.DATATYPE_STRING:
                                                 tag.Value = psitem.strCurrSymReadValue;
                                                 break;
                                             default:
@@ -972,9 +972,9 @@ namespace TelleTra
                                                         UInt32[] valuesize = new UInt32[count];
                                                         switch ((PlcTypeClass)psitem.ulTypeId)
                                                         {
-                                                            case PlcTypeClass.PLC_TYPE_BOOL:
-                                                            case PlcTypeClass.PLC_TYPE_USINT:
-                                                            case PlcTypeClass.PLC_TYPE_BYTE:
+                                                            case PlcTypeClass.DATATYPE_BOOL:
+                                                            case PlcTypeClass.DATATYPE_USINT:
+                                                            case PlcTypeClass.DATATYPE_BYTE:
                                                                 {
                                                                     // The Parse calls use the current culture and throw
                                                                     // on text that does not fit the type. The outer
@@ -984,22 +984,22 @@ namespace TelleTra
                                                                     value[0] = newval1;
                                                                 }
                                                                 break;
-                                                            case PlcTypeClass.PLC_TYPE_UINT:
-                                                            case PlcTypeClass.PLC_TYPE_WORD:
+                                                            case PlcTypeClass.DATATYPE_UINT:
+                                                            case PlcTypeClass.DATATYPE_WORD:
                                                                 {
                                                                     UInt16 newval2 = UInt16.Parse(newval);
                                                                     value[0] = newval2;
                                                                 }
                                                                 break;
-                                                            case PlcTypeClass.PLC_TYPE_UDINT:
-                                                            case PlcTypeClass.PLC_TYPE_DWORD:
+                                                            case PlcTypeClass.DATATYPE_UDINT:
+                                                            case PlcTypeClass.DATATYPE_DWORD:
                                                                 {
                                                                     UInt32 newval3 = UInt32.Parse(newval);
                                                                     value[0] = newval3;
                                                                 }
                                                                 break;
-                                                            case PlcTypeClass.PLC_TYPE_ULINT:
-                                                            case PlcTypeClass.PLC_TYPE_LWORD:
+                                                            case PlcTypeClass.DATATYPE_ULINT:
+                                                            case PlcTypeClass.DATATYPE_LWORD:
                                                                 {
                                                                     UInt64 newval4 = UInt64.Parse(newval);
                                                                     byte[] b_value = BitConverter.GetBytes(newval4);
@@ -1015,7 +1015,7 @@ namespace TelleTra
                                                                     
                                                                 }
                                                                 break;
-                                                            case PlcTypeClass.PLC_TYPE_INT8:
+                                                            case PlcTypeClass.DATATYPE_SINT:
                                                                 {
                                                                     sbyte sbval = sbyte.Parse(newval);
                                                                     // Converting a negative sbyte to uint sign-extends
@@ -1025,7 +1025,7 @@ namespace TelleTra
                                                                     value[0] = (uint)sbval;
                                                                 }
                                                                 break;
-                                                            case PlcTypeClass.PLC_TYPE_INT16:
+                                                            case PlcTypeClass.DATATYPE_INT:
                                                                 {
                                                                     Int16 i16val = Int16.Parse(newval);
                                                                     // Sign extension applies here too, so -2 becomes
@@ -1033,13 +1033,13 @@ namespace TelleTra
                                                                     value[0] = (UInt32)i16val;
                                                                 }
                                                                 break;
-                                                            case PlcTypeClass.PLC_TYPE_INT32:
+                                                            case PlcTypeClass.DATATYPE_DINT:
                                                                 {
                                                                     Int32 newval3 = Int32.Parse(newval);
                                                                     value[0] = (UInt32)newval3;
                                                                 }
                                                                 break;
-                                                            case PlcTypeClass.PLC_TYPE_INT64:
+                                                            case PlcTypeClass.DATATYPE_LINT:
                                                                 {
                                                                     Int64 newval5 = Int64.Parse(newval);
                                                                     byte[] b_value = BitConverter.GetBytes(newval5);
@@ -1050,7 +1050,7 @@ namespace TelleTra
                                                                     }
                                                                 }
                                                                 break;
-                                                            case PlcTypeClass.PLC_TYPE_REAL:
+                                                            case PlcTypeClass.DATATYPE_REAL:
                                                                 {
 
                                                                     float newval5 = float.Parse(newval);
@@ -1063,7 +1063,7 @@ namespace TelleTra
                                                                 }
                                                                 break;
 
-                                                            case PlcTypeClass.PLC_TYPE_LREAL:
+                                                            case PlcTypeClass.DATATYPE_LREAL:
                                                                 {
 
                                                                     double newval5 = double.Parse(newval);
@@ -1083,14 +1083,14 @@ namespace TelleTra
 
                                                         // Only the low bit is kept for BOOL, so a written 3
                                                         // becomes 1 and a written 2 becomes 0.
-                                                        if (psitem.ulTypeId == (UInt32)PlcTypeClass.PLC_TYPE_BOOL)
+                                                        if (psitem.ulTypeId == (UInt32)PlcTypeClass.DATATYPE_BOOL)
                                                             value[0] = value[0] % 2;
 
                                                         // STRING values go through the text-write call with
                                                         // the raw text and the declared size. All other
                                                         // types go through the word-array call with a single
                                                         // name.
-                                                        if (psitem.ulTypeId == (UInt32)PlcTypeClass.PLC_TYPE_STRING)
+                                                        if (psitem.ulTypeId == (UInt32)PlcTypeClass.DATATYPE_STRING)
                                                         {
                                                             // The handle comes from m_plchandle. Apply and
                                                             // import only ever store 0 there, so the handle

@@ -1,5 +1,4 @@
 using MiteZo;
-using ClsCodesys;
 using AltaDor;
 using System;
 using System.Collections.Generic;
@@ -14,12 +13,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
-using uPLibrary.Networking.M2Mqtt;
-using uPLibrary.Networking.M2Mqtt.Messages;
 using System.Security.Authentication;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json;
-using WISEPaaS.DataHub.Edge.DotNet.SDK.MQTT.Manager;
 using static MiteZo.MiteZo;
 using static AltaDor.PlcLibrary;
 
@@ -39,7 +35,7 @@ namespace TelleTra
         public bool sparkplugStatus = false;
         public bool pre_sparkplugStatus = false;
 
-        public MiteZo _miteZo = null;
+        public MiteZo.MiteZo _miteZo = null;
         public Thread sparkplugClientThread;
 
         public List<PubSubItem> m_sym;
@@ -345,7 +341,7 @@ namespace TelleTra
                     return;
                 }
 
-                _miteZo = new MiteZo();
+                _miteZo = new MiteZo.MiteZo();
 
                 SslProtocols protocol = SslProtocols.None;
                 // Any name that is not recognised maps to SslProtocols.None.
@@ -618,8 +614,8 @@ namespace TelleTra
         
         private void toolAddSym_Click(object sender, EventArgs e)
         {
-            FormSymbolSel frmSelSym = new FormSymbolSel(m_PLCAry);
-            frmSelSym.ApplyClick += new FormSymbolSel.EventHandler_ApplyClick(frmSelSym_ApplyAddSymClick);
+            FormSymbolGroupSel frmSelSym = new FormSymbolGroupSel(m_PLCAry);
+            frmSelSym.ApplyClick += new FormSymbolGroupSel.EventHandler_ApplyClick(frmSelSym_ApplyAddSymClick);
             frmSelSym.ShowDialog();
             frmSelSym.Dispose();
             frmSelSym = null;
@@ -922,27 +918,27 @@ namespace TelleTra
 
                                         switch ((PlcTypeClass)mSym.ulTypeId)
                                         {
-                                            case PlcTypeClass.EN_PLC_BOOL:
-                                            case PlcTypeClass.EN_PLC_USINT:
-                                            case PlcTypeClass.EN_PLC_BYTE:
+                                            case PlcTypeClass.DATATYPE_BOOL:
+                                            case PlcTypeClass.DATATYPE_USINT:
+                                            case PlcTypeClass.DATATYPE_BYTE:
                                                 // Parse throws on text that is out of range or not
                                                 // numeric. The outer catch then logs the failure,
                                                 // and that command writes nothing.
                                                 byte bData = byte.Parse(value);
                                                 tempValue[0] = (uint)bData;
                                                 break;
-                                            case PlcTypeClass.EN_PLC_UINT:
-                                            case PlcTypeClass.EN_PLC_WORD:
+                                            case PlcTypeClass.DATATYPE_UINT:
+                                            case PlcTypeClass.DATATYPE_WORD:
                                                 ushort wData = ushort.Parse(value);
                                                 tempValue[0] = (uint)wData;
                                                 break;
-                                            case PlcTypeClass.EN_PLC_UDINT:
-                                            case PlcTypeClass.EN_PLC_DWORD:
+                                            case PlcTypeClass.DATATYPE_UDINT:
+                                            case PlcTypeClass.DATATYPE_DWORD:
                                                 uint udData = uint.Parse(value);
                                                 tempValue[0] = (uint)udData;
                                                 break;
-                                            case PlcTypeClass.EN_PLC_ULINT:
-                                            case PlcTypeClass.EN_PLC_LWORD:
+                                            case PlcTypeClass.DATATYPE_ULINT:
+                                            case PlcTypeClass.DATATYPE_LWORD:
                                                 ulong ulData = ulong.Parse(value);
                                                 // The 8 bytes are split into two little-endian
                                                 // 32-bit words. The loop runs tempValue.Length
@@ -955,19 +951,19 @@ namespace TelleTra
                                                     tempValue[m] = BitConverter.ToUInt32(uBytes, m * 4);
                                                 }
                                                 break;
-                                            case PlcTypeClass.EN_PLC_SINT:
+                                            case PlcTypeClass.DATATYPE_SINT:
                                                 sbyte i8 = sbyte.Parse(value);
                                                 tempValue[0] = (uint)i8;
                                                 break;
-                                            case PlcTypeClass.EN_PLC_INT:
+                                            case PlcTypeClass.DATATYPE_INT:
                                                 short i16 = short.Parse(value);
                                                 tempValue[0] = (uint)i16;
                                                 break;
-                                            case PlcTypeClass.EN_PLC_DINT:
+                                            case PlcTypeClass.DATATYPE_DINT:
                                                 int i32 = int.Parse(value);
                                                 tempValue[0] = (uint)i32;
                                                 break;
-                                            case PlcTypeClass.EN_PLC_LINT:
+                                            case PlcTypeClass.DATATYPE_LINT:
                                                 long lData = long.Parse(value);
                                                 var bytes = BitConverter.GetBytes(lData); //Int64 to byte array
                                                 for (int m = 0; m < tempValue.Length; m++)
@@ -975,13 +971,13 @@ namespace TelleTra
                                                     tempValue[m] = BitConverter.ToUInt32(bytes, m * 4);
                                                 }
                                                 break;
-                                            case PlcTypeClass.EN_PLC_REAL:
+                                            case PlcTypeClass.DATATYPE_REAL:
                                                 float fData = float.Parse(value);
                                                 var fBytes = BitConverter.GetBytes(fData);
                                                 var fData2 = BitConverter.ToUInt32(fBytes, 0);
                                                 tempValue[0] = (uint)fData2;
                                                 break;
-                                            case PlcTypeClass.EN_PLC_LREAL:
+                                            case PlcTypeClass.DATATYPE_LREAL:
                                                 double ldData = double.Parse(value);
                                                 var dBytes = BitConverter.GetBytes(ldData); //Double to byte array
                                                 for (int m = 0; m < tempValue.Length; m++)
@@ -995,14 +991,14 @@ namespace TelleTra
                                         valueLen[0] = mSym.uiValueSize;
                                         // A boolean keeps only its lowest bit, so a parsed 3 is
                                         // written as 1 and a parsed 2 as 0.
-                                        if (mSym.ulTypeId == (uint)PlcTypeClass.EN_PLC_BOOL)
+                                        if (mSym.ulTypeId == (uint)PlcTypeClass.DATATYPE_BOOL)
                                             tempValue[0] = tempValue[0] % 2;
 
                                         // A STRING symbol goes through the single-string write
                                         // with the raw text value. The packed word buffer is left
                                         // unused in this case, because no case in the switch fills
                                         // it for strings.
-                                        if (mSym.ulTypeId == (uint)PlcTypeClass.EN_PLC_STRING)        //string read and write will trigger vartoplc error
+                                        if (mSym.ulTypeId == (uint)PlcTypeClass.DATATYPE_STRING)        //string read and write will trigger vartoplc error
                                         {
                                             // m_plchandle is keyed by the same PLC names as
                                             // m_plcsym, so this lookup finds an entry. The handle

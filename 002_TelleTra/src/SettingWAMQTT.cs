@@ -720,8 +720,8 @@ namespace TelleTra
         private void toolAddSym_Click(object sender, EventArgs e)
         {
 
-            FormSymbolSel frmSelSym = new FormSymbolSel(m_PLCAry);
-            frmSelSym.ApplyClick += new FormSymbolSel.EventHandler_ApplyClick(frmSelSym_ApplyAddSymClick);
+            FormSymbolGroupSel frmSelSym = new FormSymbolGroupSel(m_PLCAry);
+            frmSelSym.ApplyClick += new FormSymbolGroupSel.EventHandler_ApplyClick(frmSelSym_ApplyAddSymClick);
             frmSelSym.ShowDialog();
             frmSelSym.Dispose();
             frmSelSym = null;
