@@ -28,6 +28,7 @@ namespace TelleTra
         /// </summary>
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             this.toolStrip1 = new System.Windows.Forms.ToolStrip();
             this.toolStart = new System.Windows.Forms.ToolStripButton();
             this.toolStop = new System.Windows.Forms.ToolStripButton();
@@ -43,6 +44,7 @@ namespace TelleTra
             this.dataGridViewLog = new System.Windows.Forms.DataGridView();
             this.time = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.message = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.tmUpdateSymbol = new System.Windows.Forms.Timer(this.components);
             this.toolStrip1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridViewLog)).BeginInit();
             this.SuspendLayout();
@@ -70,6 +72,7 @@ namespace TelleTra
             this.toolStart.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
             this.toolStart.Name = "toolStart";
             this.toolStart.Text = "Start";
+            this.toolStart.Click += new System.EventHandler(this.toolStart_Click);
             // 
             // toolStop
             // 
@@ -77,6 +80,7 @@ namespace TelleTra
             this.toolStop.Enabled = false;
             this.toolStop.Name = "toolStop";
             this.toolStop.Text = "Stop";
+            this.toolStop.Click += new System.EventHandler(this.toolStop_Click);
             // 
             // toolStripSeparator1
             // 
@@ -87,6 +91,7 @@ namespace TelleTra
             this.toolSave.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
             this.toolSave.Name = "toolSave";
             this.toolSave.Text = "Save";
+            this.toolSave.Click += new System.EventHandler(this.toolSave_Click);
             // 
             // toolStripSeparator2
             // 
@@ -173,6 +178,13 @@ namespace TelleTra
             this.Controls.Add(this.toolStrip1);
             this.Name = "FormMain";
             this.Text = "TelleTra";
+            this.Load += new System.EventHandler(this.FormMain_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FormMain_FormClosing);
+            // 
+            // tmUpdateSymbol
+            // 
+            this.tmUpdateSymbol.Interval = ClsCommon.TIME_UPDATE_SYMBOL;
+            this.tmUpdateSymbol.Tick += new System.EventHandler(this.tmUpdateSymbol_Tick);
             this.toolStrip1.ResumeLayout(false);
             this.toolStrip1.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridViewLog)).EndInit();
@@ -198,5 +210,6 @@ namespace TelleTra
         private System.Windows.Forms.DataGridView dataGridViewLog;
         private System.Windows.Forms.DataGridViewTextBoxColumn time;
         private System.Windows.Forms.DataGridViewTextBoxColumn message;
+        private System.Windows.Forms.Timer tmUpdateSymbol;
     }
 }

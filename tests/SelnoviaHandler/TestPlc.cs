@@ -22,6 +22,33 @@ Application.Test.u32 UDINT 7
 Application.Test.lreal LREAL 0
 Application.Test.str STRING start text
 %MW0 1000
+# ---- TelleTra (tests/TelleTra): every symbol a TelleTra test uses, one group per test so that ----
+# ---- one test's writes never reach another's values; *_w* symbols are the write-back targets ----
+Application.TT.run_udint UDINT 42
+Application.TT.mp_bool BOOL 1
+Application.TT.mp_dint DINT -1000
+Application.TT.mp_str STRING hello
+Application.TT.mp_wdint DINT 0
+Application.TT.mp_wstr STRING none
+Application.TT.dh_bool BOOL 1
+Application.TT.dh_dint DINT -1000
+Application.TT.dh_str STRING hello
+Application.TT.dh_wdint DINT 0
+Application.TT.dh_wstr STRING none
+Application.TT.wa_bool BOOL 1
+Application.TT.wa_int INT -5
+Application.TT.wa_real REAL 1.5
+Application.TT.wa_str STRING scada
+Application.TT.wa_wint INT 0
+Application.TT.wa_wstr STRING none
+Application.TT.sp_bool BOOL 1
+Application.TT.sp_int INT 12
+Application.TT.sp_real REAL 2.5
+Application.TT.sp_str STRING spark
+Application.TT.sp_wint INT 0
+Application.TT.sp_wstr STRING none
+Application.TT.ap_a INT 1
+Application.TT.ap_b INT 2
 ";
         private static readonly string PlcFile;
 
