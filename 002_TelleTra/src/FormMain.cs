@@ -176,6 +176,9 @@ namespace TelleTra
             if (isAgentStart) return;
             isAgentStart = true;
             foreach (SettingPLC plc in m_PLCAry) plc.Connect();
+            // Every value is published again after a restart, not only the ones that change.
+            foreach (List<PubSubItem> syms in new[] { m_MPlus.m_sym, m_DataHub.m_sym, m_WAMQTT.m_sym, m_Sparkplug.m_sym })
+                foreach (PubSubItem item in syms) item.strPrevPubValue = null;
             UpdateSymbols();
             if (m_MPlus.setMPlusCfg() && m_MPlus.m_MPlusCfg.EnMPlus)
             {

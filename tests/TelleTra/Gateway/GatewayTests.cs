@@ -90,6 +90,7 @@ namespace Tests.TelleTra.Gateway
                 // Start connects again and uploads the tag configuration; closing the window stops.
                 h.Ui(f => Ctl<ToolStripButton>(f, "toolStart").PerformClick());
                 Assert.Equal("Delete", (string)JObject.Parse(h.Broker.WaitFor("datahub/run/config"))["Action"]);
+                Assert.Equal(42, (int)Tags(h.Broker.WaitFor("datahub/run/data"))["/p/PLC1/run"]);
                 uint handle = h.Ui(f => f.m_PLCAry[0].m_PLCState.plchandle);
                 Assert.Equal((int)PLC_HANDLER_STATE.STATE_RUNNING, HandlerGetState(handle));
                 h.Close();
