@@ -28,7 +28,6 @@ namespace TelleTra
         public FormMain()
         {
             InitializeComponent();
-            m_AgentCfg.PLCAry = new List<PLCConfiguration>();
 
             m_MPlus = new SettingMPlus(m_PLCAry, dataGridViewLog, ref m_AgentCfg.MPlusCfg);
             AddPage(NAME_DEVICE_ON_BI, m_MPlus);
@@ -65,7 +64,9 @@ namespace TelleTra
                 MessageBox.Show("Exceed the upper limit:" + MAX_PLC_DEVICE.ToString(), m_DisplayName);
                 return;
             }
-            AddPLC(new PLCConfiguration { PLCName = "PLC" + (m_PLCAry.Count + 1).ToString(), UpdateRate = 1000 });
+            int n = 1;
+            while (m_PLCAry.Exists(p => p.m_PLCCfg.PLCName == "PLC" + n)) n++;
+            AddPLC(new PLCConfiguration { PLCName = "PLC" + n, UpdateRate = 1000 });
         }
 
         private void toolRemovePLC_Click(object sender, EventArgs e)
@@ -117,7 +118,7 @@ namespace TelleTra
                 LogAdd("Load configuration fail: " + ex.Message);
                 return;
             }
-            foreach (PLCConfiguration PLCCfg in m_AgentCfg.PLCAry ?? new List<PLCConfiguration>()) AddPLC(PLCCfg);
+            foreach (PLCConfiguration PLCCfg in m_AgentCfg.PLCAry) AddPLC(PLCCfg);
             m_MPlus.RefreshConfiguration(ref m_AgentCfg.MPlusCfg);
             m_MPlus.RefreshSymConfiguration(ref m_AgentCfg.MPlusplcsym);
             m_DataHub.RefreshConfiguration(ref m_AgentCfg.DataHubCfg);

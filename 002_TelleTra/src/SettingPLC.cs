@@ -78,11 +78,12 @@ namespace TelleTra
         /// <summary>
         /// Connects to the PLC, loads its symbols into PLCSymbolAry, defines one cyclic list over
         /// them with UpdateRate and reads it now and then every TIME_REFRESH_SYMBOL seconds on the
-        /// connection thread into m_PLCValues.
+        /// connection thread into m_PLCValues. The settings are locked until Disconnect.
         /// </summary>
-        public bool Connect()
+        public void Connect()
         {
             setPLCCfg();
+            panelCfg.Enabled = false;
             string user = m_PLCCfg.PLCUserName;
             if (m_PLCCfg.PLC_Conn_ID_Mode)
             {
@@ -95,7 +96,7 @@ namespace TelleTra
                 if (ip == "")
                 {
                     LogAdd("Invalid IP address: " + m_PLCCfg.PLCAddress);
-                    return false;
+                    return;
                 }
                 if (String.IsNullOrEmpty(user)) m_PLCState.plchandle = PlcLibrary.HandlerInitByIP(ip);
                 else m_PLCState.plchandle = PlcLibrary.HandlerInitByIP_User(ip, user, m_PLCCfg.PLCPassword);
@@ -105,7 +106,7 @@ namespace TelleTra
             if (ret != (uint)PLC_RESULT.OK)
             {
                 LogAdd("Connect fail: " + (PLC_RESULT)ret);
-                return false;
+                return;
             }
 
             PlcSymbolDescStruct[] desc = new PlcSymbolDescStruct[MAX_SYMBOLS];
@@ -114,7 +115,7 @@ namespace TelleTra
             if (ret != (uint)PLC_RESULT.OK)
             {
                 LogAdd("Load symbols fail: " + (PLC_RESULT)ret);
-                return false;
+                return;
             }
             PubSubItem[] symAry = new PubSubItem[count];
             string[] names = new string[count];
@@ -136,7 +137,7 @@ namespace TelleTra
             if (m_hCycVarList == IntPtr.Zero)
             {
                 LogAdd("Define cyclic list fail.");
-                return false;
+                return;
             }
             LogAdd("Connect success! " + count + " symbols.");
             ReadValues();
@@ -145,7 +146,6 @@ namespace TelleTra
             plcConnThread.Name = "plcConnThread";
             plcConnThread.IsBackground = true;
             plcConnThread.Start();
-            return true;
         }
 
         private void ReadValues()
@@ -168,10 +168,12 @@ namespace TelleTra
         }
 
         /// <summary>
-        /// Stops the connection thread, deletes the cyclic list and disconnects.
+        /// Stops the connection thread, deletes the cyclic list and disconnects; the settings can be
+        /// edited again.
         /// </summary>
         public void Disconnect()
         {
+            panelCfg.Enabled = true;
             if (plcConnThread != null)
             {
                 plcConnStop.Set();
@@ -188,6 +190,7 @@ namespace TelleTra
             if (ret != (uint)PLC_RESULT.OK) LogAdd("Disconnect fail: " + (PLC_RESULT)ret);
             RefreshState();
             m_PLCValues = null;
+            m_PLCState.plchandle = 0;
         }
     }
 }

@@ -7,14 +7,13 @@ using Newtonsoft.Json;
 using TelleTra;
 using Xunit;
 using static TelleTra.ClsCommon;
+using static Tests.TelleTra.Gateway.GatewayHarness;
 
 namespace Tests.TelleTra
 {
     // Drives the forms through their own controls; runs under Xvfb (xvfb-run).
     public class FormTests
     {
-        static T Ctl<T>(object form, string name) =>
-            (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 
         // Runs click while a UI timer closes any modal box it opens; returns how many were closed.
         static int ClickClosingMessageBoxes(Action click)
@@ -42,7 +41,7 @@ namespace Tests.TelleTra
         [Fact]
         public void FormMainOpensWithItsPagesAndLog()
         {
-            using (var form = new FormMain())
+            using (var form = new FormMain { m_CfgFile = System.IO.Path.GetRandomFileName() })
             {
                 form.Show();
                 var tabs = Ctl<TabControl>(form, "tabControl");

@@ -100,6 +100,8 @@ namespace Tests.TelleTra.Gateway
 
         public void Ui(Action<FormMain> action) => Form.Invoke(new Action(() => action(Form)));
 
+        public static string Text(byte[] raw) => System.Text.Encoding.UTF8.GetString(raw).Split('\0')[0];
+
         public static T Ctl<T>(object owner, string name) =>
             (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
 

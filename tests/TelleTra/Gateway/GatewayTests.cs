@@ -19,7 +19,6 @@ namespace Tests.TelleTra.Gateway
         static Dictionary<string, JToken> Tags(string data) =>
             JObject.Parse(data)["TagList"].ToDictionary(t => (string)t["TagName"], t => t["Value"]);
 
-        static string Text(byte[] raw) => Encoding.UTF8.GetString(raw).Split('\0')[0];
 
         [Fact]
         public void SaveLoadAutoStartStartAndStop()
@@ -36,7 +35,7 @@ namespace Tests.TelleTra.Gateway
                     SettingPLC plc = f.m_PLCAry[0];
                     Ctl<TextBox>(plc, "txtPLCAddress").Text = "plc-a";
                     Ctl<ToolStripButton>(f, "toolStart").PerformClick();
-                    Assert.Equal("[PLC1] Invalid IP address: plc-a", Ctl<DataGridView>(f, "dataGridViewLog")[1, 1].Value);
+                    Assert.Contains(Ctl<DataGridView>(f, "dataGridViewLog").Rows.Cast<DataGridViewRow>(), r => (string)r.Cells[1].Value == "[PLC1] Invalid IP address: plc-a");
                     Assert.Empty(plc.PLCSymbolAry);
                     Ctl<ToolStripButton>(f, "toolStop").PerformClick();
                     Ctl<CheckBox>(plc, "chkConnIDMode").Checked = true;

@@ -25,7 +25,6 @@ namespace Tests.TelleTra.Pages
             Item("/s/PLC1/wint", $"Application.TT.{p}_wint", "INT", false), Item("/s/PLC1/wstr", $"Application.TT.{p}_wstr", "STRING", false)
         };
 
-        static string Text(byte[] raw) => Encoding.UTF8.GetString(raw).Split('\0')[0];
 
         static string[] Metrics(string payload, Func<JToken, string> show) => JObject.Parse(payload)["metrics"].Select(show).ToArray();
 
