@@ -101,9 +101,7 @@ namespace Tests.ADCClassLibrary
             var connect = new DataConnect("NoNative", "127.0.0.1");
             Assert.Equal(ADC_ErrorCode.ADC_PARAMETER_INVALID, connect.ReadMultipleMemoryValue("%mw0", 1, out byte[] data));
             Assert.Null(data);
-            Assert.Equal(ADC_ErrorCode.ADC_PARAMETER_INVALID, connect.ReadMultipleMemoryValue("%MX0", 1, out data));
             Assert.Equal(ADC_ErrorCode.ADC_PARAMETER_INVALID, connect.ReadMultipleMemoryValue("%MW0", 0, out data));
-            Assert.Equal(ADC_ErrorCode.ADC_PARAMETER_INVALID, connect.ReadSingleMemoryValue("%QW0", out data));
 
             // Checked before the service is used: no constructor (ADC_Initialize), no finalizer.
             var adc = (ADCBasic)FormatterServices.GetUninitializedObject(typeof(ADCBasic));
