@@ -14,12 +14,11 @@ namespace Tests
     /// <summary>
     /// Test helper: a real mosquitto on a free 127.0.0.1 port (plus any extra config lines, e.g. a TLS
     /// listener), with an observer client (the Stubs.Mqtt client) that collects the messages of the
-    /// subscribed topics. Stop kills the broker, Start starts it again on the same port; Dispose stops it.
+    /// subscribed topics. Stop kills the broker; Dispose stops it.
     /// </summary>
     public sealed class Mosquitto : IDisposable
     {
         readonly string configPath = Path.GetTempFileName();
-        readonly List<string> filters = new List<string>();
         readonly BlockingCollection<KeyValuePair<string, string>> messages = new BlockingCollection<KeyValuePair<string, string>>();
         Process process;
         MqttConnection observer;
@@ -29,20 +28,6 @@ namespace Tests
         public Mosquitto(string extraConfig = "")
         {
             File.WriteAllText(configPath, $"listener {Port} 127.0.0.1\nallow_anonymous true\nlog_dest none\n{extraConfig}\n");
-            Start();
-        }
-
-        public static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
-        public void Start()
-        {
             process = Process.Start(new ProcessStartInfo("/usr/sbin/mosquitto", "-c " + configPath) { UseShellExecute = false });
             for (var watch = Stopwatch.StartNew(); ; Thread.Sleep(50))
             {
@@ -55,14 +40,18 @@ namespace Tests
                 }
                 catch (Exception) when (watch.ElapsedMilliseconds < 5000 && !process.HasExited) { }
             }
-            foreach (string filter in filters) observer.Subscribe(filter);
         }
 
-        public void Subscribe(string topicFilter)
+        public static int FreePort()
         {
-            filters.Add(topicFilter);
-            observer.Subscribe(topicFilter);
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
+
+        public void Subscribe(string topicFilter) => observer.Subscribe(topicFilter);
 
         public void Publish(string topic, string payload) => observer.Publish(topic, Encoding.UTF8.GetBytes(payload));
 

@@ -1,6 +1,6 @@
 // Stand-in for the package MQTT.Device.DotNet.SDK, only as TelleTra's WebAccess/SCADA page
 // (SettingWAMQTT.cs) calls it. The SCADA server behind it is not rebuilt: the agent talks MQTT (the
-// shared Stubs.Mqtt client) to the broker of Options.MQTT (HostName, Port, Username, Password), by
+// shared Stubs.Mqtt client) to the broker of options.MQTT (HostName, Port, Username, Password), by
 // default a local mosquitto, with client id = ScadaId, TLS when UseSecure, keep-alive = Heartbeat.
 // A failed or lost connection is retried every ReconnectInterval until Disconnect(). Topics, one set
 // per ScadaId:
@@ -38,19 +38,19 @@ namespace MQTT.Device.DotNet.SDK
         MqttConnection mqtt;
         volatile bool stopped;
 
-        public EdgeAgentOptions Options;
+        readonly EdgeAgentOptions options;
         public event EventHandler<EdgeAgentConnectedEventArgs> Connected;
         public event EventHandler<DisconnectedEventArgs> Disconnected;
         public event EventHandler<MessageReceivedEventArgs> MessageReceived;
 
         public EdgeAgent(EdgeAgentOptions options)
         {
-            Options = options;
+            this.options = options;
         }
 
         public bool IsConnected => mqtt != null && mqtt.IsConnected;
 
-        string Topic(string kind) => "scada/" + Options.ScadaId + "/" + kind;
+        string Topic(string kind) => "scada/" + options.ScadaId + "/" + kind;
 
         /// <summary>Connects in the background; Connected or Disconnected tells the outcome.</summary>
         public void Connect()
@@ -63,20 +63,20 @@ namespace MQTT.Device.DotNet.SDK
         {
             while (!stopped)
             {
-                var connection = new MqttConnection(Options.MQTT.HostName, Options.MQTT.Port) { UseTls = Options.UseSecure };
+                var connection = new MqttConnection(options.MQTT.HostName, options.MQTT.Port) { UseTls = options.UseSecure };
                 connection.MessageReceived += OnMessage;
                 mqtt = connection;
                 try
                 {
-                    connection.Connect(Options.ScadaId, Options.MQTT.Username, Options.MQTT.Password, true, (ushort)(Options.Heartbeat / 1000));
+                    connection.Connect(options.ScadaId, options.MQTT.Username, options.MQTT.Password, true, (ushort)(options.Heartbeat / 1000));
                     connection.Subscribe(Topic("cmd"));
-                    connection.ConnectionLost += OnConnectionLost;
+                    connection.ConnectionLost += () => { if (mqtt == connection) OnConnectionLost(); };
                 }
                 catch (Exception)
                 {
                     connection.Disconnect();
                     Disconnected?.Invoke(this, new DisconnectedEventArgs());
-                    Thread.Sleep(Options.ReconnectInterval);
+                    Thread.Sleep(options.ReconnectInterval);
                     continue;
                 }
                 if (stopped) connection.Disconnect();

@@ -1,8 +1,9 @@
 // Stand-in: a small MQTT 3.1.1 client written for this project, because no MQTT client package loads
 // on net48 here. Used by the stand-ins of SparkplugNet, WISEPaaS.DataHub.Edge.DotNet.SDK and
 // MQTT.Device.DotNet.SDK. It does TCP (optionally TLS), CONNECT/CONNACK with an optional will,
-// PUBLISH QoS 0 both ways, SUBSCRIBE QoS 0, PINGREQ within the keep-alive and DISCONNECT; a receive
-// thread hands each incoming message and the loss of the connection to the caller.
+// PUBLISH QoS 0 both ways, SUBSCRIBE QoS 0 (a refused one throws), PINGREQ within the keep-alive and
+// DISCONNECT; a receive thread hands each incoming message and the loss of the connection (also a broker
+// silent for 1.5 keep-alive periods) to the caller.
 using System;
 using System.IO;
 using System.Net.Security;
@@ -26,6 +27,7 @@ namespace Stubs.Mqtt
         volatile Stream stream;
         Timer pingTimer;
         ushort packetId;
+        byte subAckCode;
 
         public bool UseTls;
         public SslProtocols SslProtocols;
@@ -86,7 +88,7 @@ namespace Stubs.Mqtt
                 byte[] connack = ReadPacket(s, out byte header);
                 if ((header >> 4) != 2 || connack.Length != 2) throw new IOException("No CONNACK from the broker");
                 if (connack[1] != 0) throw new InvalidOperationException("Connection refused, CONNACK return code " + connack[1]);
-                client.ReceiveTimeout = 0;
+                client.ReceiveTimeout = keepAliveSeconds * 1500;   // 0 (no keep-alive): none
             }
             catch
             {
@@ -128,6 +130,7 @@ namespace Stubs.Mqtt
                 subAck.Reset();
                 Send(0x82, body.ToArray());
                 if (!subAck.WaitOne(ReplyTimeoutMs) || !IsConnected) throw new IOException("No SUBACK for " + topic);
+                if (subAckCode == 0x80) throw new InvalidOperationException("Subscription refused for " + topic);
             }
         }
 
@@ -167,7 +170,11 @@ namespace Stubs.Mqtt
                 while (true)
                 {
                     byte[] body = ReadPacket(s, out byte header);
-                    if ((header >> 4) == 9) subAck.Set();
+                    if ((header >> 4) == 9)
+                    {
+                        subAckCode = body[2];
+                        subAck.Set();
+                    }
                     if ((header >> 4) != 3) continue;
                     int topicLength = (body[0] << 8) | body[1];
                     string topic = Encoding.UTF8.GetString(body, 2, topicLength);

@@ -61,7 +61,7 @@ static conn_t *conns;
 static handler_t *handlers;
 static uint32_t nhandlers;
 static pthread_t poller;
-static int polling, priority;
+static int polling;
 static volatile int stop;
 
 #define SIZE(i) types[syms[i].type].size
@@ -236,7 +236,6 @@ int ADC_GetVersion(void) { return 0x01000000; }
 int ADC_SetADCPriority(int prio)
 {
     if (prio != -15 && prio != 15 && (prio < -2 || prio > 2)) return ADC_PARAMETER_INVALID;
-    priority = prio;
     return 0;
 }
 
@@ -256,14 +255,15 @@ int ADC_StartDataPolling(void)
 
 static int stop_polling(int notify)
 {
+    /* polling stays set until the join, so a concurrent start neither resets stop nor replaces poller. */
     pthread_mutex_lock(&lock);
-    int was = polling;
-    polling = 0;
+    int was = polling && !stop;
+    stop = 1;
     pthread_mutex_unlock(&lock);
     if (!was) return ADC_THREAD_STOP;
-    stop = 1;
     pthread_join(poller, NULL);
     pthread_mutex_lock(&lock);
+    polling = 0;
     for (conn_t *c = conns; c; c = c->next)
         if (c->connected) {
             c->connected = 0;
@@ -397,26 +397,33 @@ int ADC_WriteSymbolValue(const char *conn, const char *symbol, const unsigned ch
     USE();
     pthread_mutex_lock(&lock);
     conn_t *c = find_conn(conn);
+    void *param = c ? c->param : NULL;
     int i = find_symbol(symbol), result = !c ? ADC_OBJECT_NOT_EXIST : i < 0 ? ADC_PLC_SYMBOL_NOT_MATCH : 0;
     if (result == 0) memcpy(syms[i].val, value, SIZE(i));
     pthread_mutex_unlock(&lock);
-    if (cb) cb(result, c ? c->param : NULL);
+    if (cb) cb(result, param);
     return result;
 }
 
 int ADC_ReadMultipleMemoryValue(const char *conn, const char *addr, int count, unsigned char *value, int *len)
 {
     USE();
-    return !find_conn(conn) ? ADC_OBJECT_NOT_EXIST : mem_access(addr, count, value, len, 0);
+    pthread_mutex_lock(&lock);
+    int result = !find_conn(conn) ? ADC_OBJECT_NOT_EXIST : mem_access(addr, count, value, len, 0);
+    pthread_mutex_unlock(&lock);
+    return result;
 }
 
 int ADC_WriteMultipleMemoryValue(const char *conn, const char *addr, int count, unsigned char *value,
                                  int *len, write_cb cb)
 {
     USE();
+    pthread_mutex_lock(&lock);
     conn_t *c = find_conn(conn);
+    void *param = c ? c->param : NULL;
     int result = !c ? ADC_OBJECT_NOT_EXIST : mem_access(addr, count, value, len, 1);
-    if (cb) cb(result, c ? c->param : NULL);
+    pthread_mutex_unlock(&lock);
+    if (cb) cb(result, param);
     return result;
 }
 
@@ -509,9 +516,9 @@ uint32_t SelnoviaPLCHandlerCycReadVars(uint32_t h, cyclist_t *list, const uint32
 {
     if (HandlerGetState(h) != STATE_RUNNING) return PLC_NOT_CONNECTED;
     if (!list) return PLC_NO_CYCLIC_LIST_DEFINED;
-    uint32_t result = PLC_OK;
+    uint32_t result = PLC_OK, n = list->n < *count ? list->n : *count;
     pthread_mutex_lock(&lock);
-    for (uint32_t i = 0; i < list->n; i++) {
+    for (uint32_t i = 0; i < n; i++) {
         memset(&values[i], 0, sizeof values[i]);
         values[i].ulTimeStamp = (uint32_t)time(NULL);
         if (list->sym[i] < 0) { result = INVALID_SYMBOL; continue; }
@@ -519,7 +526,7 @@ uint32_t SelnoviaPLCHandlerCycReadVars(uint32_t h, cyclist_t *list, const uint32
         memcpy(values[i].byData, syms[list->sym[i]].val, SIZE(list->sym[i]));
     }
     pthread_mutex_unlock(&lock);
-    *count = list->n;
+    *count = n;
     return result;
 }
 

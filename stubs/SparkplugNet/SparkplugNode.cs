@@ -20,11 +20,11 @@ namespace SparkplugNet.VersionB
     public class SparkplugNode
     {
         const ushort KeepAliveSeconds = 30;
-        readonly ILogger logger;
         readonly object publishLock = new object();
         List<Metric> knownMetrics;
         SparkplugNodeOptions options;
         volatile MqttConnection mqtt;
+        byte[] death;
         volatile bool stopped;
         int seq;
 
@@ -37,7 +37,6 @@ namespace SparkplugNet.VersionB
         public SparkplugNode(List<Metric> knownMetrics, ILogger logger)
         {
             this.knownMetrics = knownMetrics;
-            this.logger = logger;
         }
 
         public Task Start(SparkplugNodeOptions nodeOptions)
@@ -56,7 +55,7 @@ namespace SparkplugNet.VersionB
             MqttConnection connection = mqtt;
             if (connection != null && connection.IsConnected)
             {
-                try { connection.Publish(Topic("NDEATH"), Payload(0, new List<Metric>())); } catch (Exception) { }
+                try { connection.Publish(Topic("NDEATH"), death); } catch (Exception) { }
                 connection.Disconnect();
             }
             return Task.CompletedTask;
@@ -86,8 +85,8 @@ namespace SparkplugNet.VersionB
             connection.CertificateValidated += result => CertificateValidationResult?.Invoke(result);
             connection.MessageReceived += OnMessage;
             connection.ConnectionLost += OnConnectionLost;
-            connection.Connect(options.ClientId, options.UserName, options.Password, true, KeepAliveSeconds,
-                               Topic("NDEATH"), Payload(0, new List<Metric>()));
+            death = Payload(0, new List<Metric>());
+            connection.Connect(options.ClientId, options.UserName, options.Password, true, KeepAliveSeconds, Topic("NDEATH"), death);
             mqtt = connection;
             try
             {
@@ -99,12 +98,10 @@ namespace SparkplugNet.VersionB
                 connection.Disconnect();
                 throw;
             }
-            logger?.Information("Sparkplug node {Node} connected to {Broker}:{Port}", options.EdgeNodeIdentifier, options.BrokerAddress, options.Port);
         }
 
         void OnConnectionLost()
         {
-            logger?.Warning("Sparkplug node {Node} lost its connection", options.EdgeNodeIdentifier);
             OnDisconnected?.Invoke();
             Task.Run(async () =>
             {
@@ -112,14 +109,14 @@ namespace SparkplugNet.VersionB
                 {
                     try { await Task.Delay(options.ReconnectInterval, options.CancellationToken); }
                     catch (TaskCanceledException) { return; }
-                    if (stopped) return;
+                    if (stopped || IsConnected) return;
                     try
                     {
                         Connect();
                         if (stopped) mqtt.Disconnect();
                         return;
                     }
-                    catch (Exception e) { logger?.Warning(e, "Sparkplug node reconnect failed"); }
+                    catch (Exception) { }
                 }
             });
         }
@@ -156,7 +153,7 @@ namespace SparkplugNet.VersionB
             {
                 ["timestamp"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
                 ["seq"] = seq,
-                ["metrics"] = new JArray(metrics.Select(m => new JObject { ["name"] = m.Name, ["dataType"] = m.DataType, ["value"] = m.Value }))
+                ["metrics"] = new JArray(metrics.ToArray().Select(m => new JObject { ["name"] = m.Name, ["dataType"] = m.DataType, ["value"] = m.Value }))
             };
             return Encoding.UTF8.GetBytes(payload.ToString(Newtonsoft.Json.Formatting.None));
         }

@@ -65,7 +65,7 @@ namespace WISEPaaS.DataHub.Edge.DotNet.SDK
                     mqtt = connection;
                     connection.Connect(Options.NodeId, Options.DCCS.CredentialKey, null, true, (ushort)(Options.Heartbeat / 1000));
                     connection.Subscribe(Topic("cmd"));
-                    connection.ConnectionLost += OnConnectionLost;
+                    connection.ConnectionLost += () => { if (mqtt == connection) OnConnectionLost(); };
                 }
                 catch (Exception)
                 {

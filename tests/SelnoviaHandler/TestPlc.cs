@@ -5,8 +5,9 @@ namespace Tests.SelnoviaHandler
 {
     /// <summary>
     /// The simulated PLC of the SelnoviaHandler stand-in, one per test process: call Ensure() before
-    /// any native call (e.g. in each test class's constructor). The first call writes Symbols to a
-    /// temporary file and points SELNOVIA_PLC at it; the library reads that file on its first call.
+    /// any native call (e.g. in each test class's constructor). The first call writes Symbols to
+    /// TestPlc.txt beside the test assembly and points SELNOVIA_PLC at it; the library reads that file
+    /// on its first call.
     /// </summary>
     public static class TestPlc
     {
@@ -19,7 +20,6 @@ Application.PLC_PRG.sym1 INT 12
 Application.PLC_PRG.sym2 REAL 3.5
 Application.PLC_PRG.sym3 UDINT 1000
 Application.Test.u32 UDINT 7
-Application.Test.lreal LREAL 0
 Application.Test.str STRING start text
 %MW0 1000
 # ---- TelleTra (tests/TelleTra): every symbol a TelleTra test uses, one group per test so that ----
@@ -55,9 +55,7 @@ Application.TT.ap_b INT 2
         // Runs once, on the first call of Ensure().
         static TestPlc()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "selnovia-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            PlcFile = Path.Combine(dir, "SelnoviaPlc.txt");
+            PlcFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestPlc.txt");
             File.WriteAllText(PlcFile, Symbols);
             Environment.SetEnvironmentVariable("SELNOVIA_PLC", PlcFile);
         }
