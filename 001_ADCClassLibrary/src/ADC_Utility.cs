@@ -86,8 +86,8 @@ namespace ADCClassLibrary
             // using it.
             byData = null;
 
-            // parse string issue for .NET: value less than 3 will throw an exception 
-            i_szMemStartAddress.Substring(0, 3);
+            // An address shorter than its three-character prefix is invalid.
+            if (i_szMemStartAddress.Length < 3) return ADC_ErrorCode.ADC_PARAMETER_INVALID;
             // The comparison is ordinal and case-sensitive, so "%mb" is rejected with
             // ADC_PARAMETER_INVALID.
             if (string.Equals(i_szMemStartAddress.Substring(0, 3), "%MB"))

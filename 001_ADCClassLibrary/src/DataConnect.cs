@@ -166,8 +166,8 @@ namespace ADCClassLibrary
             int iAppend = 0;
             byData = null;
 
-            // parse string issue for .NET: value less than 3 will throw an exception 
-            i_szMemStartAddress.Substring(0, 3);
+            // An address shorter than its three-character prefix is invalid.
+            if (i_szMemStartAddress.Length < 3) return ADC_ErrorCode.ADC_PARAMETER_INVALID;
             // The same case-sensitive prefix table as the local read applies: %MB is 1 byte, %MW
             // is 2 and %MD is 4 per device.
             if (string.Equals(i_szMemStartAddress.Substring(0, 3), "%MB"))

@@ -612,9 +612,13 @@ namespace TelleTra
             // CompareTo; "Var" vs "Var1" takes that path.
             if (string.Compare(restx, resty) == 0)
             {
-                // Same leading text and both have numbers: compare as int. Leading zeros drop out,
-                // so "a01" and "a1" compare equal.
-                if (isxmatch & isymatch) return int.Parse(valuex).CompareTo(int.Parse(valuey));
+                // Same leading text and both have numbers: compare as int, then equal numbers by the
+                // text after them. Leading zeros drop out, so "a01" and "a1" compare equal.
+                if (isxmatch & isymatch)
+                {
+                    int number = int.Parse(valuex).CompareTo(int.Parse(valuey));
+                    return number != 0 ? number : Compare(x.Substring(result + indexx + valuex.Length), y.Substring(result + indexy + valuey.Length));
+                }
                 else return x.CompareTo(y);
             }
             else

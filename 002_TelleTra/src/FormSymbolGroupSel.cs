@@ -544,7 +544,9 @@ namespace TelleTra
 
         private void treeView1_BeforeCheck(object sender, TreeViewCancelEventArgs e)
         {
-            isNode_BeforeCheck = true;
+            // Only a mouse click on the check box counts; a keyboard or code change leaves no flag
+            // behind for the next label click.
+            if (e.Action == TreeViewAction.ByMouse) isNode_BeforeCheck = true;
         }
 
         private void treeView1_AfterExpand(object sender, TreeViewEventArgs e)

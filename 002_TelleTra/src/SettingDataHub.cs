@@ -84,8 +84,8 @@ namespace TelleTra
                         m_plcsym[plcsym_each.Key].Clear();
                     }
                     m_plcsym.Clear();
+                    m_plchandle.Clear();
                 }
-                m_plchandle.Clear();
 
                 dataGridViewPub.Rows.Clear();
                 dataGridViewSub.Rows.Clear();
@@ -120,10 +120,10 @@ namespace TelleTra
                         }
                         if (!isAdded)
                         {
-                            m_plchandle.Add(sym.sPLCName, 0);
                             List<PubSubItem> psia = new List<PubSubItem>();
                             lock (m_plcsym)
                             {
+                                m_plchandle.Add(sym.sPLCName, 0);
                                 m_plcsym.Add(sym.sPLCName, psia);
                                 m_plcsym[sym.sPLCName].Add(sym);
                             }
@@ -459,9 +459,9 @@ namespace TelleTra
                     m_plcsym[plcsym_each.Key].Clear();
                 }
                 m_plcsym.Clear();
+                m_plchandle.Clear();
             }
 
-            m_plchandle.Clear();
             m_sym.Clear();
 
             for (int j = 0; j < this.tabControl.TabPages.Count; j++)
@@ -503,10 +503,10 @@ namespace TelleTra
                     }
                     if (!isAdded)
                     {
-                        m_plchandle.Add(s.sPLCName, 0);
                         List<PubSubItem> psia = new List<PubSubItem>();
                         lock (m_plcsym)
                         {
+                            m_plchandle.Add(s.sPLCName, 0);
                             m_plcsym.Add(s.sPLCName, psia);
                             m_plcsym[s.sPLCName].Add(s);
                         }
@@ -596,12 +596,12 @@ namespace TelleTra
                 ofd.DefaultExt = "xml";
                 ofd.Filter = "xml files (*.xml)|*.xml";
                 ofd.Title = "Open a symbol list file.";
-                ofd.ShowDialog();
+                if (ofd.ShowDialog() != DialogResult.OK) return;
 
                 List<PubSubItem> symlist = new List<PubSubItem>();
                 string filename = ofd.FileName;
                 XmlSerializer formatter = new XmlSerializer(symlist.GetType());
-                StreamReader reader = new StreamReader(filename);
+                using StreamReader reader = new StreamReader(filename);
                 XmlReader xmlReader = XmlReader.Create(reader, new XmlReaderSettings() { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null });
                 symlist = (List<PubSubItem>)formatter.Deserialize(xmlReader);
                 reader.Close();
@@ -612,6 +612,7 @@ namespace TelleTra
             }
             catch (Exception)
             {
+                LogAdd("Load symbol list file fail.");
             }
         }
 
@@ -652,7 +653,7 @@ namespace TelleTra
                 {
                     string filename = svd.FileName;
                     XmlSerializer formatter = new XmlSerializer(symlist.GetType());
-                    StreamWriter writer = new StreamWriter(filename);
+                    using StreamWriter writer = new StreamWriter(filename);
                     formatter.Serialize(writer, symlist);
                     writer.Close();
                     LogAdd("Save symbol list file success.");
@@ -666,6 +667,7 @@ namespace TelleTra
 
         public void StartPublishThread()
         {
+            isPubTaskStart = true;
             dataHubClientThread = new Thread(this.pub_symbol);
             dataHubClientThread.Name = "dataHubClientThread";
             dataHubClientThread.Start();
@@ -714,8 +716,6 @@ namespace TelleTra
         {
             try
             {
-                isPubTaskStart = true;
-                
                 EdgeData data = new EdgeData();
                 while (true)
                 {
@@ -755,6 +755,7 @@ namespace TelleTra
                                     }
 
                                 data = new EdgeData();
+                                List<PubSubItem> sentItems = new List<PubSubItem>();
                                 foreach (var plcsym_each in m_plcsym)
                                 {
                                     for (int c = 0; c < plcsym_each.Value.Count; c++)
@@ -818,6 +819,7 @@ namespace TelleTra
                                                 }
                                                 data.TagList.Add(tag);
                                                 sym.strPrevPubValue = sym.strCurrSymReadValue;
+                                                sentItems.Add(sym);
                                                 plcsym_each.Value[c] = sym;
                                             }
                                             catch (Exception ex)
@@ -830,6 +832,8 @@ namespace TelleTra
                                 if (data.TagList.Count > 0)
                                 {
                                     var res = _edgeAgent.SendData(data).Result;
+                                    // Values that were not sent count as unpublished, so the next pass sends them again.
+                                    if (!res) sentItems.ForEach(item => item.strPrevPubValue = null);
                                     data.TagList.Clear();
                                 }
                             }
@@ -963,6 +967,7 @@ namespace TelleTra
                                                             {
                                                                 ret = SelnoviaHandlerSyncWriteVarsToPlc(m_plchandle[plcsym_each.Key], sWinVarAry, (uint)max, u32WriteData, u32dataSize);
                                                             }
+                                                            if (ret != (uint)PLC_RESULT.OK) LogAdd("Write value to PLC fail! " + (PLC_RESULT)ret);
                                                         }
                                                     }
                                                 }

@@ -85,8 +85,8 @@ namespace TelleTra
                     m_plcsym[plcsymval.Key].Clear();
                 }
                 m_plcsym.Clear();
+                m_plchandle.Clear();
             }
-            m_plchandle.Clear();
 
             this.dataGridViewPub.Rows.Clear();
             this.dataGridViewSub.Rows.Clear();
@@ -132,10 +132,10 @@ namespace TelleTra
                     {
                         // Add throws on a duplicate key. The loop above prevents this, because a
                         // controller name gets its entry only the first time it is seen.
-                        m_plchandle.Add(sym.sPLCName, 0);
                         var lstsym = new List<PubSubItem>();
                         lock(m_plcsym)
                         {
+                            m_plchandle.Add(sym.sPLCName, 0);
                             m_plcsym.Add(sym.sPLCName, lstsym);
                             m_plcsym[sym.sPLCName].Add(sym);
                         }                        
@@ -489,8 +489,8 @@ namespace TelleTra
                     m_plcsym[kvppubsub.Key].Clear();
                 }
                 m_plcsym.Clear();
+                m_plchandle.Clear();
             }
-            m_plchandle.Clear();
             m_sym.Clear();
 
             // Walks the tabs in order and stops at the first tab that is neither Publish nor
@@ -539,10 +539,10 @@ namespace TelleTra
                     // names.
                     if (isplcsym == false)
                     {
-                        m_plchandle.Add(sym.sPLCName, 0);
                         List<PubSubItem> lstsym = new List<PubSubItem>();
                         lock (m_plcsym)
                         {
+                            m_plchandle.Add(sym.sPLCName, 0);
                             m_plcsym.Add(sym.sPLCName, lstsym);
                             m_plcsym[sym.sPLCName].Add(sym);
                         }
@@ -641,14 +641,14 @@ namespace TelleTra
                 fileDialog.DefaultExt = "xml";
                 fileDialog.Filter = "xml files (*.xml)|*.xml";
                 fileDialog.Title = "Open a symbol list file.";
-                // If the dialog is cancelled, FileName is empty, and the StreamReader throws. The
-                // empty catch then leaves the lists unchanged.
-                fileDialog.ShowDialog();
+                // A cancelled dialog leaves the lists unchanged; a file that cannot be read is
+                // logged.
+                if (fileDialog.ShowDialog() != DialogResult.OK) return;
 
                 List<PubSubItem> plcsym = new List<PubSubItem>();
                 string fName = fileDialog.FileName;
                 XmlSerializer ser = new XmlSerializer(plcsym.GetType());
-                StreamReader reader = new StreamReader(fName);
+                using StreamReader reader = new StreamReader(fName);
                 plcsym = (List<PubSubItem>)ser.Deserialize(reader);
                 reader.Close();
 
@@ -660,6 +660,7 @@ namespace TelleTra
             }
             catch (Exception)
             {
+                LogAdd("Load symbol list file fail.");
             }
         }
         private void toolExportSym_Click(object sender, EventArgs e)
@@ -702,7 +703,7 @@ namespace TelleTra
                 {
                     String fName = fileDialog.FileName;
                     XmlSerializer Serializer = new XmlSerializer(plcsym.GetType());
-                    StreamWriter ritr = new StreamWriter(fName);
+                    using StreamWriter ritr = new StreamWriter(fName);
                     Serializer.Serialize(ritr, plcsym);
                     ritr.Close();
                     LogAdd("Save symbol list file success.");
@@ -715,6 +716,7 @@ namespace TelleTra
         }
         public void StartPublishThread()
         {
+            isPubTaskStart = true;
             mplusClientThread = new Thread(pub_symbol);
             mplusClientThread.Name = "mplusClientThread";
             mplusClientThread.Start();
@@ -760,9 +762,8 @@ namespace TelleTra
         {
             try
             {
-                // isPubTaskStart is cleared by StopPublishThread, and the loop sees that within
-                // one sleep interval.
-                isPubTaskStart = true;
+                // isPubTaskStart is set by StartPublishThread and cleared by StopPublishThread, and
+                // the loop sees that within one sleep interval.
                 EdgeData edgeData = new EdgeData();
                 while (true)
                 {
@@ -811,6 +812,7 @@ namespace TelleTra
                             // A fresh EdgeData is built each pass, so a send only carries tags
                             // that changed in that pass.
                             edgeData = new EdgeData();
+                            List<PubSubItem> sentItems = new List<PubSubItem>();
                             foreach (KeyValuePair<string, List<PubSubItem>> kvptime in m_plcsym)
                             {
                                 for (int i = 0; i < kvptime.Value.Count; i++)
@@ -890,9 +892,10 @@ namespace TelleTra
                                         }
                                         edgeData.TagList.Add(tag);
                                         // The current value is remembered only after the tag is
-                                        // built. If the conversion fails, the item is retried on
-                                        // the next pass.
+                                        // built. If the conversion or the send fails, the item is
+                                        // retried on the next pass.
                                         psitem.strPrevPubValue = psitem.strCurrSymReadValue;
+                                        sentItems.Add(psitem);
                                         // Stores the updated item back into the list so the next
                                         // pass sees the new previous value.
                                         kvptime.Value[i] = psitem;
@@ -908,6 +911,7 @@ namespace TelleTra
                                 // The send is awaited synchronously while the lock is held. Remote
                                 // writes and Apply wait until it returns.
                                 var response = _edgeAgent.SendData(edgeData).Result;
+                                if (!response) sentItems.ForEach(item => item.strPrevPubValue = null);
                                 edgeData.TagList.Clear();
                             }
                         }
@@ -1098,10 +1102,12 @@ namespace TelleTra
                                                             UInt32 tmpval = PlcLibrary.SelnoviaHandlerSyncWriteVarToPlc2(m_plchandle[kvppubsub.Key],
                                                                                                                                 psitem.sSymbolName,
                                                                                                                                 newval, psitem.uiValueSize);
+                                                            if (tmpval != (uint)PlcLibrary.PLC_RESULT.OK) LogAdd("Write value to PLC fail! " + (PlcLibrary.PLC_RESULT)tmpval);
                                                         }
                                                         else
                                                         {
                                                             UInt32 tmpval = PlcLibrary.SelnoviaHandlerSyncWriteVarsToPlc(m_plchandle[kvppubsub.Key], name, count, value, valuesize);
+                                                            if (tmpval != (uint)PlcLibrary.PLC_RESULT.OK) LogAdd("Write value to PLC fail! " + (PlcLibrary.PLC_RESULT)tmpval);
                                                         }
                                                     }
                                                     

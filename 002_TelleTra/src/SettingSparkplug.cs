@@ -178,8 +178,8 @@ namespace TelleTra
                 // elsewhere is then emptied as well, not left holding stale items.
                 foreach (var item in m_plcsym) m_plcsym[item.Key].Clear();
                 m_plcsym.Clear();
+                m_plchandle.Clear();
             }
-            m_plchandle.Clear();
 
             dataGridViewPub.Rows.Clear();
             dataGridViewSub.Rows.Clear();
@@ -225,10 +225,10 @@ namespace TelleTra
                     {
                         // Only one handle entry is added per PLC, because this runs only when no
                         // group exists yet for that name. Add would throw on a duplicate name.
-                        m_plchandle.Add(mSym.sPLCName, 0);
                         List<PubSubItem> plcItem = new List<PubSubItem>();
                         lock (m_plcsym)
                         {
+                            m_plchandle.Add(mSym.sPLCName, 0);
                             m_plcsym.Add(mSym.sPLCName, plcItem);
                             m_plcsym[mSym.sPLCName].Add(mSym);
                         }
@@ -551,8 +551,8 @@ namespace TelleTra
                 {
                     foreach (var item in m_plcsym) m_plcsym[item.Key].Clear();
                     m_plcsym.Clear();
+                    m_plchandle.Clear();
                 }
-                m_plchandle.Clear();
                 m_sym.Clear();
 
                 for (int i_Tab = 0; i_Tab < tabControl.TabPages.Count; i_Tab++)
@@ -591,10 +591,10 @@ namespace TelleTra
 
                         if (!bExist)
                         {
-                            m_plchandle.Add(Item.sPLCName, 0);
                             List<PubSubItem> plcItem = new List<PubSubItem>();
                             lock (m_plcsym)
                             {
+                                m_plchandle.Add(Item.sPLCName, 0);
                                 m_plcsym.Add(Item.sPLCName, plcItem);
                                 m_plcsym[Item.sPLCName].Add(Item);
                             }
@@ -698,14 +698,13 @@ namespace TelleTra
                 op.DefaultExt = "xml";
                 op.Filter = "xml files (*.xml)|*.xml";
                 op.Title = "Open a symbol list file.";
-                // A cancelled dialog leaves FileName empty. The StreamReader then throws, and the
-                // empty catch ignores it without changing anything.
-                op.ShowDialog();
+                // A cancelled dialog changes nothing; a file that cannot be read is logged.
+                if (op.ShowDialog() != DialogResult.OK) return;
 
                 List<PubSubItem> sym = new List<PubSubItem>();
                 string sPath = op.FileName;
                 var se = new XmlSerializer(sym.GetType());
-                var sr = new StreamReader(sPath);
+                using var sr = new StreamReader(sPath);
                 // DTD processing and external resolution are switched off for the imported file.
                 var xr = XmlReader.Create(sr, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null });
                 sym = (List<PubSubItem>)se.Deserialize(xr);
@@ -718,6 +717,7 @@ namespace TelleTra
             }
             catch (Exception)
             {
+                LogAdd("Load symbol list file fail.");
             }
         }
 
@@ -759,7 +759,7 @@ namespace TelleTra
                 {
                     string sPath = op.FileName;
                     var se = new XmlSerializer(sym.GetType());
-                    var sr = new StreamWriter(sPath);
+                    using var sr = new StreamWriter(sPath);
                     se.Serialize(sr, sym);
                     sr.Close();
 
@@ -774,6 +774,7 @@ namespace TelleTra
 
         public void StartPublishThread()
         {
+            isPubTaskStart = true;
             sparkplugClientThread = new Thread(this.pub_symbol);
             sparkplugClientThread.Name = "sparkplugClientThread";
             sparkplugClientThread.Start();
@@ -804,9 +805,8 @@ namespace TelleTra
         {
             try
             {
-                // The flag is set inside the new thread. If StopPublishThread runs before this
-                // line, it can be overwritten back to true and the loop will not stop.
-                isPubTaskStart = true;
+                // The flag is set by StartPublishThread before the thread starts, so a
+                // StopPublishThread right after it still ends the loop.
                 while (true)
                 {
                     // The loop sleeps first and then checks the stop flag. StopPublishThread can
@@ -1007,6 +1007,7 @@ namespace TelleTra
                                         }
                                         else
                                             gStatus = PlcLibrary.SelnoviaHandlerSyncWriteVarsToPlc(m_plchandle[element.Key], symName, (uint)num, tempValue, valueLen);
+                                        if (gStatus != (uint)PlcLibrary.PLC_RESULT.OK) LogAdd("Write value to PLC fail! " + (PlcLibrary.PLC_RESULT)gStatus);
                                     }//end of if (value != mSym.strPrevPubValue)
                                 }//end of  if (tagName == mSym.sTopic && mSym.isSub) 
                             }

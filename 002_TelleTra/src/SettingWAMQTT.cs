@@ -88,8 +88,8 @@ namespace TelleTra
                     m_plcsym[pair.Key].Clear();
                 }
                 m_plcsym.Clear();
+                m_plchandle.Clear();
             }
-            m_plchandle.Clear();
             dataGridViewPub.Rows.Clear();
             dataGridViewSub.Rows.Clear();
             if (plcsym != null && plcsym.Count > 0)
@@ -124,11 +124,10 @@ namespace TelleTra
                     }
                     if (inPlcAry == false)
                     {
-                        m_plchandle.Add(psitem.sPLCName, 0);
-
                         List<ClsCommon.PubSubItem> sym_ary = new List<ClsCommon.PubSubItem>();
                         lock (m_plcsym)
                         {
+                            m_plchandle.Add(psitem.sPLCName, 0);
                             m_plcsym.Add(psitem.sPLCName, sym_ary);
                             m_plcsym[psitem.sPLCName].Add(psitem);
                         }
@@ -203,7 +202,7 @@ namespace TelleTra
         }
         public void ConnectWAMQTT()
         {
-            if (!(!string.IsNullOrEmpty(txtProjectName.Text) && !string.IsNullOrEmpty(txtNodeName.Text)) || string.IsNullOrEmpty(txtBrokerIP.Text))
+            if (!(!string.IsNullOrEmpty(m_WAMQTTCfg.ProjectName) && !string.IsNullOrEmpty(m_WAMQTTCfg.NodeName)) || string.IsNullOrEmpty(m_WAMQTTCfg.brokerHostName))
             {
                 LogAdd("WebAccess/SCADA configuration can not be empty !");
                 return;
@@ -650,8 +649,8 @@ namespace TelleTra
                         m_plcsym[pair.Key].Clear();
                     }
                     m_plcsym.Clear();
+                    m_plchandle.Clear();
                 }
-                m_plchandle.Clear();
                 m_sym.Clear();
                 for (int onePage = 0; onePage < tabControl.TabPages.Count; onePage++)
                 {
@@ -694,11 +693,10 @@ namespace TelleTra
                         }
                         if (inPlcAry == false)
                         {
-                            m_plchandle.Add(psitem.sPLCName, 0);
-
                             List<ClsCommon.PubSubItem> sym_ary = new List<ClsCommon.PubSubItem>();
                             lock (m_plcsym)
                             {
+                                m_plchandle.Add(psitem.sPLCName, 0);
                                 m_plcsym.Add(psitem.sPLCName, sym_ary);
                                 m_plcsym[psitem.sPLCName].Add(psitem);
                             }
@@ -793,11 +791,11 @@ namespace TelleTra
                 sfd.DefaultExt = "xml";
                 sfd.Filter = "xml files (*.xml)|*.xml";
                 sfd.Title = ("Open a symbol list file.");
-                sfd.ShowDialog();
+                if (sfd.ShowDialog() != DialogResult.OK) return;
                 List<ClsCommon.PubSubItem> plcsym = new List<ClsCommon.PubSubItem>();
                 string strName = sfd.FileName;
                 XmlSerializer xmlser = new XmlSerializer(plcsym.GetType());
-                StreamReader f = new StreamReader(strName);
+                using StreamReader f = new StreamReader(strName);
                 plcsym = (List<ClsCommon.PubSubItem>)xmlser.Deserialize(f);
                 f.Close();
 
@@ -807,6 +805,7 @@ namespace TelleTra
             }
             catch (Exception)
             {
+                LogAdd("Load symbol list file fail.");
             }
         }
 
@@ -849,7 +848,7 @@ namespace TelleTra
                 {
                     string strName = sfd.FileName;
                     XmlSerializer xmlser = new XmlSerializer(plcsym.GetType());
-                    StreamWriter s = new StreamWriter(strName);
+                    using StreamWriter s = new StreamWriter(strName);
                     xmlser.Serialize(s, plcsym);
                     s.Close();
                     LogAdd("Save symbol list file success.");
@@ -869,6 +868,7 @@ namespace TelleTra
         public void StartPublishThread()
         {
             wacfg();
+            isPubTaskStart = true;
             this.WAMQTTClientThread = new Thread(new ThreadStart(pub_symbol));
             this.WAMQTTClientThread.Name = "WAMQTTClientThread";
             this.WAMQTTClientThread.Start();
@@ -916,7 +916,6 @@ namespace TelleTra
         {
             try
             {
-                isPubTaskStart = true;
                 MQTT.Device.DotNet.SDK.Model.EdgeData data = new MQTT.Device.DotNet.SDK.Model.EdgeData();
                 lock (m_plcsym)
                 {
@@ -928,6 +927,7 @@ namespace TelleTra
                                 data.TagList.Clear();
                             }
                         data = new MQTT.Device.DotNet.SDK.Model.EdgeData();
+                        List<ClsCommon.PubSubItem> sentItems = new List<ClsCommon.PubSubItem>();
 
                         foreach (KeyValuePair<string, List<ClsCommon.PubSubItem>> pair in m_plcsym)
                         {
@@ -945,11 +945,11 @@ namespace TelleTra
                                             break;
                                         case "LWORD":
                                         case "ULINT":
-                                            psitem.strCurrSymReadValue = psitem.currSymReadValue.ToString();
+                                            psitem.strCurrSymReadValue = BitConverter.ToUInt64(psitem.rawData, 0).ToString();
                                             break;
                                         case "LINT":
-                                            byte[] BTARY = BitConverter.GetBytes(psitem.currSymReadValue);
-                                            int ENCVALUE = BitConverter.ToInt32(BTARY, 0);
+                                            byte[] BTARY = psitem.rawData;
+                                            long ENCVALUE = BitConverter.ToInt64(BTARY, 0);
                                             string StringValue = ENCVALUE.ToString();
                                             psitem.strCurrSymReadValue = StringValue.ToString();
                                             break;
@@ -974,6 +974,7 @@ namespace TelleTra
                                     data.Timestamp = DateTime.Now;
 
                                     psitem.strPrevPubValue = psitem.strCurrSymReadValue;
+                                    sentItems.Add(psitem);
                                     pair.Value[i] = psitem;
                                 }
                                 catch (Exception ex)
@@ -985,6 +986,8 @@ namespace TelleTra
                         if (data.TagList.Count > 0)
                         {
                             bool result = _edgeAgent.SendData(data).Result;
+                            // Values that were not sent count as unpublished, so the next pass sends them again.
+                            if (!result) sentItems.ForEach(item => item.strPrevPubValue = null);
                             data.TagList.Clear();
                         }
                     }
@@ -999,7 +1002,6 @@ namespace TelleTra
         {
             try
             {
-                isPubTaskStart = true;
                 MQTT.Device.DotNet.SDK.Model.EdgeData data = new MQTT.Device.DotNet.SDK.Model.EdgeData();
                 while (true)
                 {
@@ -1043,6 +1045,7 @@ namespace TelleTra
                                     data.TagList.Clear();
                                 }
                             data = new MQTT.Device.DotNet.SDK.Model.EdgeData();
+                            List<ClsCommon.PubSubItem> sentItems = new List<ClsCommon.PubSubItem>();
                             foreach (KeyValuePair<string, List<ClsCommon.PubSubItem>> pair in m_plcsym)
                             {
                                 int i = 0;
@@ -1061,11 +1064,11 @@ namespace TelleTra
                                                     break;
                                                 case "LWORD":
                                                 case "ULINT":
-                                                    psitem.strCurrSymReadValue = psitem.currSymReadValue.ToString();
+                                                    psitem.strCurrSymReadValue = BitConverter.ToUInt64(psitem.rawData, 0).ToString();
                                                     break;
                                                 case "LINT":
-                                                    byte[] BTARY = BitConverter.GetBytes(psitem.currSymReadValue);
-                                                    int ENCVALUE = BitConverter.ToInt32(BTARY, 0);
+                                                    byte[] BTARY = psitem.rawData;
+                                                    long ENCVALUE = BitConverter.ToInt64(BTARY, 0);
                                                     string StringValue = ENCVALUE.ToString();
                                                     psitem.strCurrSymReadValue = StringValue.ToString();
                                                     break;
@@ -1090,6 +1093,7 @@ namespace TelleTra
                                             data.Timestamp = DateTime.Now;
 
                                             psitem.strPrevPubValue = psitem.strCurrSymReadValue;
+                                            sentItems.Add(psitem);
                                             pair.Value[i] = psitem;
                                         }
                                         catch (Exception ex)
@@ -1102,6 +1106,7 @@ namespace TelleTra
                             if (data.TagList.Count > 0)
                             {
                                 bool result = _edgeAgent.SendData(data).Result;
+                                if (!result) sentItems.ForEach(item => item.strPrevPubValue = null);
                                 data.TagList.Clear();
                             }
                         }
@@ -1242,6 +1247,7 @@ namespace TelleTra
                                                                 {//OTHER
                                                                     retErrArry = PlcLibrary.SelnoviaHandlerSyncWriteVarsToPlc(m_plchandle[pair.Key], symAry, (uint)lenAry, valuesAry, szArry);
                                                                 }
+                                                                if (retErrArry != (uint)PlcLibrary.PLC_RESULT.OK) LogAdd("Write value to PLC fail! " + (PlcLibrary.PLC_RESULT)retErrArry);
                                                             }
                                                         }
 

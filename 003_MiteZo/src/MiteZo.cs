@@ -63,11 +63,16 @@ namespace MiteZo
         public async Task ReStartNode()
         {
             // Updates stay blocked while the birth metrics are being republished, and are allowed
-            // again once that has finished.
+            // again once that has finished, even when the publish fails.
             isBusy = true;
-            await m_node.PublishBirthMetrics(m_nodeMetrics);
-
-            isBusy = false;
+            try
+            {
+                await m_node.PublishBirthMetrics(m_nodeMetrics);
+            }
+            finally
+            {
+                isBusy = false;
+            }
 
 
         }
@@ -162,9 +167,10 @@ namespace MiteZo
 
                 if (mList[nIdx].Name.Contains("Rebirth"))
                 {
-                    // The birth is started without waiting, so the loop goes on at once. The
-                    // rebirth metric is still passed on to the host below.
-                    Task.Run(() => m_node.PublishBirthMetrics(m_nodeMetrics));
+                    // The birth is started without waiting, so the loop goes on at once; ReStartNode
+                    // keeps updates out of the metric list meanwhile. The rebirth metric is still
+                    // passed on to the host below.
+                    Task.Run(() => ReStartNode());
                 }
 
 
