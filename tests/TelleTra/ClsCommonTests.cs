@@ -95,6 +95,9 @@ namespace Tests.TelleTra
             Assert.Equal(new[] { "A1", "B2", "Var9", "Var10", "Var12", "Var15" }, names);
             Assert.Equal(0, Compare("a01", "a1"));
             Assert.True(Compare("Var", "Var1") < 0);
+            // Equal numbers go on to the text after them.
+            Assert.True(Compare("Var1a", "Var1b") < 0);
+            Assert.True(Compare("Var1b", "Var1a") > 0);
         }
 
         [Fact]

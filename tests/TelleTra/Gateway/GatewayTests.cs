@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
 using TelleTra;
@@ -147,6 +148,22 @@ namespace Tests.TelleTra.Gateway
                 tags = Tags(h.Broker.WaitFor($"datahub/{node}/data"));
                 Assert.Equal(new[] { "/p/PLC1/dint" }, tags.Keys);
                 Assert.Equal(-2000, (int)tags["/p/PLC1/dint"]);
+
+                // A value whose send fails is sent again once the page is connected, though it has not
+                // changed since. The form's thread holds the page's list (its hand-over goes on), so the
+                // publish thread waits past its connection check until the agent has dropped.
+                UserControl page = h.Ui(f => p == "mp" ? (UserControl)f.m_MPlus : f.m_DataHub);
+                var plcsym = Ctl<Dictionary<string, List<PubSubItem>>>(page, "m_plcsym");
+                PubSubItem dint = plcsym["PLC1"].Single(i => i.sSymbolName == sym + "_dint");
+                h.Ui(f => Monitor.Enter(plcsym));
+                Thread.Sleep(1000);
+                Ctl<WISEPaaS.DataHub.Edge.DotNet.SDK.EdgeAgent>(page, "_edgeAgent").Disconnect();
+                WritePlc(sym + "_dint", unchecked((uint)-3000));
+                Assert.True(WaitUntil(() => dint.strCurrSymReadValue == "-3000"));
+                h.Ui(f => Monitor.Exit(plcsym));
+                Thread.Sleep(1000);
+                h.Ui(f => { if (p == "mp") f.m_MPlus.ConnectMPlus(); else f.m_DataHub.ConnectDataHub(); });
+                Assert.Equal(-3000, (int)Tags(h.Broker.WaitFor($"datahub/{node}/data"))["/p/PLC1/dint"]);
 
                 h.Broker.Publish($"datahub/{node}/cmd", "{\"Type\":\"WriteValue\",\"DeviceList\":[{\"TagList\":[" +
                     "{\"Name\":\"/s/PLC1/wdint\",\"Value\":-1234},{\"Name\":\"/s/PLC1/wstr\",\"Value\":\"written\"}]}]}");

@@ -112,6 +112,20 @@ namespace Tests.TelleTra.Pages
                     });
                 Assert.Equal(new[] { SettingWAMQTT.m_DisplayName, SettingWAMQTT.m_DisplayName }, h.Boxes);
                 Assert.Equal("/p/PLC1/bool", h.Ui(f => f.m_WAMQTT.m_sym[0].sTopic));
+
+                // A notification that arrives while the publish thread is being stopped does not keep
+                // it running: the thread is held at the symbol list until both have happened.
+                SettingWAMQTT page = h.Ui(f => f.m_WAMQTT);
+                System.Threading.Tasks.Task stop;
+                lock (page.m_plcsym)
+                {
+                    System.Threading.Thread.Sleep(1000);
+                    stop = System.Threading.Tasks.Task.Run(() => page.StopPublishThread());
+                    System.Threading.Thread.Sleep(200);
+                    h.Broker.Publish(scada + "cmd", "{\"Type\":\"NotificationCommand\"}");
+                    System.Threading.Thread.Sleep(1000);
+                }
+                Assert.True(stop.Wait(5000));
             }
         }
 
