@@ -1,6 +1,6 @@
 /*
- * Stand-in for SelnoviaHandler.dll, the PLC device handler library that 001_ADCClassLibrary (ADC_*
- * entry points) and 006_AltaDor (Handler* / SelnoviaHandler* entry points) call. It simulates one
+ * Stand-in for SelnoviaHandler.dll, the PLC device handler library that ADCClassLibrary (ADC_*
+ * entry points) and AltaDor (Handler* / SelnoviaHandler* entry points) call. It simulates one
  * PLC per process, shared by both APIs: a symbol table and a 64 KiB byte memory (%MB/%MW/%MD) loaded
  * on first use from a text file (the path in SELNOVIA_PLC, else SelnoviaPlc.txt beside this library),
  * and a polling thread that calls the connect, read and disconnect callbacks. It opens no socket; a
@@ -227,7 +227,7 @@ static int mem_access(const char *addr, int count, unsigned char *buf, int *len,
     return 0;
 }
 
-/* ---- ADC_* (001_ADCClassLibrary/src/AdcApi.cs) ---- */
+/* ---- ADC_* (ADCClassLibrary/src/AdcApi.cs) ---- */
 
 int ADC_Initialize(void) { USE(); return 0; }
 
@@ -439,7 +439,7 @@ int ADC_WriteMultipleMemoryValue_Local(const char *addr, int count, unsigned cha
     return mem_access(addr, count, value, len, 1);
 }
 
-/* ---- Handler* / SelnoviaHandler* (006_AltaDor/src/PlcLibrary.cs) ---- */
+/* ---- Handler* / SelnoviaHandler* (AltaDor/src/PlcLibrary.cs) ---- */
 
 static uint32_t handler_new(const char *addr)
 {

@@ -1,4 +1,4 @@
-// Stand-in for Metric and DataType of the SparkplugNet package (Sparkplug B), used by 003_MiteZo: a
+// Stand-in for Metric and DataType of the SparkplugNet package (Sparkplug B), used by MiteZo: a
 // named, typed value; DataType holds the Sparkplug B data type numbers. The value is read from the
 // member that MiteZo uses for the type and is written to / read from the stand-in's JSON payload.
 using Newtonsoft.Json.Linq;

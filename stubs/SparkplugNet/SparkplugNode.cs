@@ -1,4 +1,4 @@
-// Stand-in for SparkplugNode (Sparkplug B edge node) of the SparkplugNet package, used by 003_MiteZo.
+// Stand-in for SparkplugNode (Sparkplug B edge node) of the SparkplugNet package, used by MiteZo.
 // Over the Stubs.Mqtt client to a real broker: Start connects with an NDEATH will, subscribes to NCMD and
 // publishes NBIRTH; PublishBirthMetrics publishes NBIRTH, PublishMetrics NDATA; NCMD messages raise
 // NodeCommandReceived; a lost connection raises OnDisconnected and is retried after the reconnect interval

@@ -1,4 +1,4 @@
-// Stand-in for SparkplugNodeOptions of the SparkplugNet package, used by 003_MiteZo (InitNode): the
+// Stand-in for SparkplugNodeOptions of the SparkplugNet package, used by MiteZo (InitNode): the
 // broker, MQTT and TLS settings, Sparkplug ids and reconnect interval that the stand-in SparkplugNode uses.
 using System;
 using System.Security.Authentication;

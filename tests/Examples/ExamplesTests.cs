@@ -73,14 +73,14 @@ namespace Tests.Examples
         [Fact]
         public void Example1_PollsWritesBackAndStopsOnEsc()
         {
-            Run("004_Example1", "Example1.exe", "Connection Connect1: .*Symbol sector SymSec.*Memory sector MemSec",
+            Run("Example1", "Example1.exe", "Connection Connect1: .*Symbol sector SymSec.*Memory sector MemSec",
                 "Connect to Connect1 result = 0", "Write symdata result = 0", "Write memdata result = 0");
         }
 
         [Fact]
         public void Example2_PollsSymSecAndStopsOnEsc()
         {
-            Run("005_ADCSym", "Example2.exe", "Connect to Connect1 result = 0",
+            Run("ADCSym", "Example2.exe", "Connect to Connect1 result = 0",
                 "Read SymSec result = 0.*Read SymSec result = 0");
         }
     }

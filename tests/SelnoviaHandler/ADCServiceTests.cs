@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.SelnoviaHandler
 {
     /// <summary>
-    /// 001's classes on the simulated PLC, used the way Example1 and Example2 use them. Connection and
+    /// ADCClassLibrary's classes on the simulated PLC, used the way Example1 and Example2 use them. Connection and
     /// sector names are unique per test: the service keeps them for the whole process.
     /// </summary>
     public class ADCServiceTests
