@@ -259,7 +259,7 @@ namespace ADCClassLibrary
         }
         #endregion
 
-        #region To Int16,Int32,Int62,Float,Double
+        #region To Int16,Int32,Int64,Float,Double
         public static void ByteArrayConvertToInt16Array(byte[] byData, out short[] oValue)
         {
             int type = sizeof(Int16);
@@ -428,7 +428,7 @@ namespace ADCClassLibrary
         }
         #endregion
 
-        #region From Int16,Int32,Int62,Float,Double
+        #region From Int16,Int32,Int64,Float,Double
         public static void Int16ArrayConvertToByteArray(Int16[] Value, out byte[] byData)
         {
             int type = sizeof(Int16);

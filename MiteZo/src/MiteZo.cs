@@ -179,7 +179,7 @@ namespace MiteZo
                 {
                     string strVal = "";
                     // Any data type not listed here reaches the host with an empty value.
-                    switch ((DataType)mList[nIdx].DataType)
+                    switch (dataType)
                     {
                         case DataType.Boolean:
                             // Booleans reach the host as "1" or "0".
@@ -363,14 +363,14 @@ namespace MiteZo
                     break;
                 case "UInt16":
                     mtrcTmp.DataType = (uint)DataType.UInt16;
-                    mtrcTmp.IntValue = (uint)(BitConverter.ToUInt16(rawData, 0));
+                    mtrcTmp.IntValue = BitConverter.ToUInt16(rawData, 0);
                     break;
                 case "UInt32":
                     mtrcTmp.DataType = (uint)DataType.UInt32;
                     // UInt32 is written to both fields. The command path reads UInt32 from
                     // LongValue.
                     mtrcTmp.IntValue = BitConverter.ToUInt32(rawData, 0);
-                    mtrcTmp.LongValue = (ulong)BitConverter.ToUInt32(rawData, 0);
+                    mtrcTmp.LongValue = BitConverter.ToUInt32(rawData, 0);
                     break;
                 case "UInt64":
                     mtrcTmp.DataType = (uint)DataType.UInt64;
