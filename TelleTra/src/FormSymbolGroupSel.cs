@@ -195,9 +195,9 @@ namespace TelleTra
 
                 // The limit of 300 matches the red warning in btnAdd_Click and btnDelSym_Click; on
                 // failure the dialog stays open and nothing is sent to subscribers.
-                if(dataGridViewSelSym.RowCount > 300)
+                if(dataGridViewSelSym.RowCount > MAX_SYMBOL_COUNT_PER_MQTT_TOPIC)
                 {
-                    MessageBox.Show("Exceed the upper limit:" + 300.ToString(), m_DisplayName);
+                    MessageBox.Show("Exceed the upper limit:" + MAX_SYMBOL_COUNT_PER_MQTT_TOPIC.ToString(), m_DisplayName);
                     return;
                 }
 
@@ -302,7 +302,7 @@ namespace TelleTra
 
             labTotal.Text = "Total symbols: " + dataGridViewSelSym.RowCount.ToString();
 
-            if (dataGridViewSelSym.RowCount > 300)
+            if (dataGridViewSelSym.RowCount > MAX_SYMBOL_COUNT_PER_MQTT_TOPIC)
                 labTotal.ForeColor = Color.Red;
             else
                 labTotal.ForeColor = SystemColors.ControlText;
@@ -445,12 +445,12 @@ namespace TelleTra
 
             // Panel widths are derived from the shared width minus the 60-pixel middle strip; with
             // 834 the tree gets (834-60)/2 = 387 and the grid side also gets 387.
-            panelSymTree.Width = Convert.ToInt32((panelSymAllW - panelMiddleW) / 2);
-            panelSelectedSym.Width = Convert.ToInt32((panelSymAllW - panelMiddleW) - panelSymTree.Width);
+            panelSymTree.Width = (panelSymAllW - panelMiddleW) / 2;
+            panelSelectedSym.Width = (panelSymAllW - panelMiddleW) - panelSymTree.Width;
 
             // Lifts the 30-pixel Add button by half its height so it sits centred vertically in
             // the middle strip.
-            btnAdd.Location = new Point(btnAdd.Location.X, Convert.ToInt32(panelMiddle.Height / 2 - 15));
+            btnAdd.Location = new Point(btnAdd.Location.X, panelMiddle.Height / 2 - 15);
         }
 
         private void btnDelSym_Click(object sender, EventArgs e)
@@ -469,7 +469,7 @@ namespace TelleTra
 
             labTotal.Text = "Total symbols: " + dataGridViewSelSym.RowCount.ToString();
 
-            if (dataGridViewSelSym.RowCount > 300)
+            if (dataGridViewSelSym.RowCount > MAX_SYMBOL_COUNT_PER_MQTT_TOPIC)
                 labTotal.ForeColor = Color.Red;
             else
                 labTotal.ForeColor = SystemColors.ControlText;
@@ -477,7 +477,6 @@ namespace TelleTra
 
         private void treeView1_AfterSelect(object sender, TreeViewEventArgs e)
         {
-            bool isChecked = e.Node.Checked;
         }
 
 
@@ -486,7 +485,6 @@ namespace TelleTra
         bool isNode_Expand_Collapse = false;
         private void treeView1_BeforeSelect(object sender, TreeViewCancelEventArgs e)
         {
-            TreeNode node = e.Node;
         }
 
         /// <summary>

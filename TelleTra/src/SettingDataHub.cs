@@ -393,12 +393,12 @@ namespace TelleTra
             int cnt = 0;
             for (i = 0; i < dataGridViewPub.RowCount; i++)
             {
-                sTopic[cnt] = ClsCommon.chkTableCellValieToString(dataGridViewPub[4, i].Value);
+                sTopic[cnt] = ClsCommon.chkTableCellValieToString(dataGridViewPub[COLUMN_IDX_TOPIC, i].Value);
                 cnt++;
             }
             for (i = 0; i < dataGridViewSub.RowCount; i++)
             {
-                sTopic[cnt] = ClsCommon.chkTableCellValieToString(dataGridViewSub[4, i].Value);
+                sTopic[cnt] = ClsCommon.chkTableCellValieToString(dataGridViewSub[COLUMN_IDX_TOPIC, i].Value);
                 cnt++;
             }
 
@@ -442,7 +442,7 @@ namespace TelleTra
 
                 for (i = 0; i < dataGridView.RowCount; i++)
                 {
-                    string _sTopic = ClsCommon.chkTableCellValieToString(dataGridView[4, i].Value);
+                    string _sTopic = ClsCommon.chkTableCellValieToString(dataGridView[COLUMN_IDX_TOPIC, i].Value);
                     bool result = ChkTagName(_sTopic);
                     if (result == false)
                     {
@@ -480,12 +480,12 @@ namespace TelleTra
                 for (i = 0; i < dataGridView.RowCount; i++)
                 {
                     PubSubItem s = new PubSubItem();
-                    s.isPub = System.Convert.ToBoolean(dataGridView[0, i].Value);
-                    s.isSub = System.Convert.ToBoolean(dataGridView[1, i].Value);
-                    s.sTopic = ClsCommon.chkTableCellValieToString(dataGridView[4, i].Value);
-                    s.sPLCName = ClsCommon.chkTableCellValieToString(dataGridView[2, i].Value);
-                    s.sSymbolName = ClsCommon.chkTableCellValieToString(dataGridView[3, i].Value);
-                    s.sValueType = ClsCommon.chkTableCellValieToString(dataGridView[5, i].Value);
+                    s.isPub = System.Convert.ToBoolean(dataGridView[COLUMN_IDX_ENPUB, i].Value);
+                    s.isSub = System.Convert.ToBoolean(dataGridView[COLUMN_IDX_ENSUB, i].Value);
+                    s.sTopic = ClsCommon.chkTableCellValieToString(dataGridView[COLUMN_IDX_TOPIC, i].Value);
+                    s.sPLCName = ClsCommon.chkTableCellValieToString(dataGridView[COLUMN_IDX_PLC_NAME, i].Value);
+                    s.sSymbolName = ClsCommon.chkTableCellValieToString(dataGridView[COLUMN_IDX_SYM_NAME, i].Value);
+                    s.sValueType = ClsCommon.chkTableCellValieToString(dataGridView[COLUMN_IDX_DATATYPE, i].Value);
 
                     m_sym.Add(s);
                     bool isAdded = false;
@@ -541,7 +541,7 @@ namespace TelleTra
                     dataGridViewPub.Rows.Add(row);
                 }
                 text = "Publish *";
-                dataGridViewPub.Sort(dataGridViewPub.Columns[4], ListSortDirection.Ascending);
+                dataGridViewPub.Sort(dataGridViewPub.Columns[COLUMN_IDX_TOPIC], ListSortDirection.Ascending);
             }
             else if (this.tabControl.SelectedTab == tabSub)
             {
@@ -553,7 +553,7 @@ namespace TelleTra
                     dataGridViewSub.Rows.Add(row);
                 }
                 text = "Subscribe *";
-                dataGridViewSub.Sort(dataGridViewSub.Columns[4], ListSortDirection.Ascending);
+                dataGridViewSub.Sort(dataGridViewSub.Columns[COLUMN_IDX_TOPIC], ListSortDirection.Ascending);
             }
 
             if (sym.Count > 0) this.tabControl.SelectedTab.Text = text;
@@ -624,23 +624,23 @@ namespace TelleTra
                 for (int i = 0; i < dataGridViewPub.RowCount; i++)
                 {
                     PubSubItem s = new PubSubItem();
-                    s.isPub = System.Convert.ToBoolean(dataGridViewPub[0, i].Value);
+                    s.isPub = System.Convert.ToBoolean(dataGridViewPub[COLUMN_IDX_ENPUB, i].Value);
                     s.isSub = false;
-                    s.sTopic = ClsCommon.chkTableCellValieToString(dataGridViewPub[4, i].Value);
-                    s.sPLCName = ClsCommon.chkTableCellValieToString(dataGridViewPub[2, i].Value);
-                    s.sSymbolName = ClsCommon.chkTableCellValieToString(dataGridViewPub[3, i].Value);
-                    s.sValueType = ClsCommon.chkTableCellValieToString(dataGridViewPub[5, i].Value);
+                    s.sTopic = ClsCommon.chkTableCellValieToString(dataGridViewPub[COLUMN_IDX_TOPIC, i].Value);
+                    s.sPLCName = ClsCommon.chkTableCellValieToString(dataGridViewPub[COLUMN_IDX_PLC_NAME, i].Value);
+                    s.sSymbolName = ClsCommon.chkTableCellValieToString(dataGridViewPub[COLUMN_IDX_SYM_NAME, i].Value);
+                    s.sValueType = ClsCommon.chkTableCellValieToString(dataGridViewPub[COLUMN_IDX_DATATYPE, i].Value);
                     symlist.Add(s);
                 }
                 for (int i = 0; i < dataGridViewSub.RowCount; i++)
                 {
                     PubSubItem s = new PubSubItem();
                     s.isPub = false;
-                    s.isSub = System.Convert.ToBoolean(dataGridViewSub[1, i].Value);
-                    s.sTopic = ClsCommon.chkTableCellValieToString(dataGridViewSub[4, i].Value);
-                    s.sPLCName = ClsCommon.chkTableCellValieToString(dataGridViewSub[2, i].Value);
-                    s.sSymbolName = ClsCommon.chkTableCellValieToString(dataGridViewSub[3, i].Value);
-                    s.sValueType = ClsCommon.chkTableCellValieToString(dataGridViewSub[5, i].Value);
+                    s.isSub = System.Convert.ToBoolean(dataGridViewSub[COLUMN_IDX_ENSUB, i].Value);
+                    s.sTopic = ClsCommon.chkTableCellValieToString(dataGridViewSub[COLUMN_IDX_TOPIC, i].Value);
+                    s.sPLCName = ClsCommon.chkTableCellValieToString(dataGridViewSub[COLUMN_IDX_PLC_NAME, i].Value);
+                    s.sSymbolName = ClsCommon.chkTableCellValieToString(dataGridViewSub[COLUMN_IDX_SYM_NAME, i].Value);
+                    s.sValueType = ClsCommon.chkTableCellValieToString(dataGridViewSub[COLUMN_IDX_DATATYPE, i].Value);
                     symlist.Add(s);
                 }
 
@@ -1171,11 +1171,11 @@ namespace TelleTra
             var res = _edgeAgent.UploadConfig(ActionType.Update, config).Result;
         }
 
-        private bool ChkTagName(String PLCName)   // a string without space, dot and comma.
+        private bool ChkTagName(String tagName)   // a string without space, dot and comma.
         {
             bool ret = false;
             String regex = "^([^,. ]){1,128}$";
-            Match match = Regex.Match(PLCName, regex, RegexOptions.IgnoreCase);
+            Match match = Regex.Match(tagName, regex, RegexOptions.IgnoreCase);
 
             if (match.Success)
             {

@@ -444,12 +444,12 @@ namespace TelleTra
             
             for (i = 0; i < this.dataGridViewPub.RowCount; i++)
             {
-                strtopic[cntrow] = ClsCommon.chkTableCellValieToString(this.dataGridViewPub[(int)COLUMN_IDX_TOPIC, i].Value);
+                strtopic[cntrow] = ClsCommon.chkTableCellValieToString(this.dataGridViewPub[COLUMN_IDX_TOPIC, i].Value);
                 cntrow++;
             }
             for (i = 0; i < this.dataGridViewSub.RowCount; i++)
             {
-                strtopic[cntrow] = ClsCommon.chkTableCellValieToString(this.dataGridViewSub[(int)COLUMN_IDX_TOPIC, i].Value);
+                strtopic[cntrow] = ClsCommon.chkTableCellValieToString(this.dataGridViewSub[COLUMN_IDX_TOPIC, i].Value);
                 cntrow++;
             }
             //check duplicate
@@ -513,12 +513,12 @@ namespace TelleTra
                     var sym = new PubSubItem();
                     // The check box cells hold the strings "True"/"False", which Convert.ToBoolean
                     // accepts.
-                    sym.isPub = Convert.ToBoolean(grid[(int)COLUMN_IDX_ENPUB, i].Value);
-                    sym.isSub = Convert.ToBoolean(grid[(int)COLUMN_IDX_ENSUB, i].Value);
-                    sym.sTopic = ClsCommon.chkTableCellValieToString(grid[(int)COLUMN_IDX_TOPIC, i].Value);
-                    sym.sPLCName = ClsCommon.chkTableCellValieToString(grid[(int)COLUMN_IDX_PLC_NAME, i].Value);
-                    sym.sSymbolName = ClsCommon.chkTableCellValieToString(grid[(int)COLUMN_IDX_SYM_NAME, i].Value);
-                    sym.sValueType = ClsCommon.chkTableCellValieToString(grid[(int)COLUMN_IDX_DATATYPE, i].Value);
+                    sym.isPub = Convert.ToBoolean(grid[COLUMN_IDX_ENPUB, i].Value);
+                    sym.isSub = Convert.ToBoolean(grid[COLUMN_IDX_ENSUB, i].Value);
+                    sym.sTopic = ClsCommon.chkTableCellValieToString(grid[COLUMN_IDX_TOPIC, i].Value);
+                    sym.sPLCName = ClsCommon.chkTableCellValieToString(grid[COLUMN_IDX_PLC_NAME, i].Value);
+                    sym.sSymbolName = ClsCommon.chkTableCellValieToString(grid[COLUMN_IDX_SYM_NAME, i].Value);
+                    sym.sValueType = ClsCommon.chkTableCellValieToString(grid[COLUMN_IDX_DATATYPE, i].Value);
                     m_sym.Add(sym);
 
                     bool isplcsym = false;
@@ -671,14 +671,14 @@ namespace TelleTra
                 for (int i = 0; i < this.dataGridViewPub.RowCount; i++)
                 {
                     var sym = new PubSubItem();
-                    sym.isPub = Convert.ToBoolean(this.dataGridViewPub[(int)COLUMN_IDX_ENPUB, i].Value);
+                    sym.isPub = Convert.ToBoolean(this.dataGridViewPub[COLUMN_IDX_ENPUB, i].Value);
                     // Export takes the flags from the grid the row is in. A row is saved as either
                     // publish or subscribe, never both.
                     sym.isSub = false;
-                    sym.sTopic = ClsCommon.chkTableCellValieToString(this.dataGridViewPub[(int)COLUMN_IDX_TOPIC, i].Value);
-                    sym.sPLCName = ClsCommon.chkTableCellValieToString(this.dataGridViewPub[(int)COLUMN_IDX_PLC_NAME, i].Value);
-                    sym.sSymbolName = ClsCommon.chkTableCellValieToString(this.dataGridViewPub[(int)COLUMN_IDX_SYM_NAME, i].Value);
-                    sym.sValueType = ClsCommon.chkTableCellValieToString(this.dataGridViewPub[(int)COLUMN_IDX_DATATYPE, i].Value);
+                    sym.sTopic = ClsCommon.chkTableCellValieToString(this.dataGridViewPub[COLUMN_IDX_TOPIC, i].Value);
+                    sym.sPLCName = ClsCommon.chkTableCellValieToString(this.dataGridViewPub[COLUMN_IDX_PLC_NAME, i].Value);
+                    sym.sSymbolName = ClsCommon.chkTableCellValieToString(this.dataGridViewPub[COLUMN_IDX_SYM_NAME, i].Value);
+                    sym.sValueType = ClsCommon.chkTableCellValieToString(this.dataGridViewPub[COLUMN_IDX_DATATYPE, i].Value);
                     plcsym.Add(sym);
                 }
 
@@ -686,11 +686,11 @@ namespace TelleTra
                 {
                     var sym = new PubSubItem();
                     sym.isPub = false;
-                    sym.isSub = Convert.ToBoolean(this.dataGridViewSub[(int)COLUMN_IDX_ENSUB, i].Value);
-                    sym.sTopic = ClsCommon.chkTableCellValieToString(this.dataGridViewSub[(int)COLUMN_IDX_TOPIC, i].Value);
-                    sym.sPLCName = ClsCommon.chkTableCellValieToString(this.dataGridViewSub[(int)COLUMN_IDX_PLC_NAME, i].Value);
-                    sym.sSymbolName = ClsCommon.chkTableCellValieToString(this.dataGridViewSub[(int)COLUMN_IDX_SYM_NAME, i].Value);
-                    sym.sValueType = ClsCommon.chkTableCellValieToString(this.dataGridViewSub[(int)COLUMN_IDX_DATATYPE, i].Value);
+                    sym.isSub = Convert.ToBoolean(this.dataGridViewSub[COLUMN_IDX_ENSUB, i].Value);
+                    sym.sTopic = ClsCommon.chkTableCellValieToString(this.dataGridViewSub[COLUMN_IDX_TOPIC, i].Value);
+                    sym.sPLCName = ClsCommon.chkTableCellValieToString(this.dataGridViewSub[COLUMN_IDX_PLC_NAME, i].Value);
+                    sym.sSymbolName = ClsCommon.chkTableCellValieToString(this.dataGridViewSub[COLUMN_IDX_SYM_NAME, i].Value);
+                    sym.sValueType = ClsCommon.chkTableCellValieToString(this.dataGridViewSub[COLUMN_IDX_DATATYPE, i].Value);
                     plcsym.Add(sym);
                 }
 
@@ -1062,7 +1062,7 @@ namespace TelleTra
                                                                     // float rather than a converted integer. For
                                                                     // example, 1.0f becomes 0x3F800000.
                                                                     var v = BitConverter.ToUInt32(BitConverter.GetBytes(newval5), 0);
-                                                                    value[0] = (UInt32)v;
+                                                                    value[0] = v;
 
                                                                 }
                                                                 break;

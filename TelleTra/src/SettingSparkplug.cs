@@ -152,7 +152,7 @@ namespace TelleTra
             }
 
             // The settings panel can be edited only while Sparkplug is enabled, and this matches
-            // chkEnDataHub_CheckedChanged.
+            // chkEnSparkplug_CheckedChanged.
             if (chkEnSparkplug.Checked) panelCfg.Enabled = true;
             else panelCfg.Enabled = false;
 
@@ -437,8 +437,7 @@ namespace TelleTra
                         int j = 0;
                         for (j = 0; j < element.Value.Count; j++)
                         {
-                            PubSubItem mSym = new PubSubItem();
-                            mSym = element.Value[j];
+                            PubSubItem mSym = element.Value[j];
                             // ulTypeId is cast to PlcTypeClass to pick the Sparkplug data type for
                             // the metric.
                             string sparkplugType = ClsCommon.changeType_CodesysToSparkplug((PlcTypeClass)mSym.ulTypeId);
@@ -533,12 +532,10 @@ namespace TelleTra
                     else if (tabControl.TabPages[i_Tab] == tabSub) { dataGridView = dataGridViewSub; }
                     else break;
 
-                    i = 0;
                     for (i = 0; i < dataGridView.RowCount; i++)
                     {
                         string Topic = ClsCommon.chkTableCellValieToString(dataGridView[COLUMN_IDX_TOPIC, i].Value);
-                        bool bTagValid = false;
-                        bTagValid = ChkTagName(Topic);
+                        bool bTagValid = ChkTagName(Topic);
                         if (!bTagValid)
                         {
                             MessageBox.Show("Tag name \"" + Topic + "\" is invalid. \nThe maximum length of the string is 128. \n \"[ ] \\ \" are not allowed.", m_DisplayName);
@@ -562,12 +559,11 @@ namespace TelleTra
                     else if (tabControl.TabPages[i_Tab] == tabSub) { dataGridView = dataGridViewSub; }
                     else break;
 
-                    i = 0;
                     for (i = 0; i < dataGridView.RowCount; i++)
                     {
                         PubSubItem Item = new PubSubItem();
-                        Item.isPub = Convert.ToBoolean(dataGridView[0, i].Value);
-                        Item.isSub = Convert.ToBoolean(dataGridView[1, i].Value);
+                        Item.isPub = Convert.ToBoolean(dataGridView[COLUMN_IDX_ENPUB, i].Value);
+                        Item.isSub = Convert.ToBoolean(dataGridView[COLUMN_IDX_ENSUB, i].Value);
                         Item.sTopic = ClsCommon.chkTableCellValieToString(dataGridView[COLUMN_IDX_TOPIC, i].Value);
                         Item.sPLCName = ClsCommon.chkTableCellValieToString(dataGridView[COLUMN_IDX_PLC_NAME, i].Value);
                         Item.sSymbolName = ClsCommon.chkTableCellValieToString(dataGridView[COLUMN_IDX_SYM_NAME, i].Value);
@@ -632,8 +628,6 @@ namespace TelleTra
             {
                 for (int i = 0; i < sym.Count; i++)
                 {
-                    // The split result is not used afterwards.
-                    string[] sSymbolName = sym[i].sSymbolName.Split('.');
                     string sTopic = "/p/" + sym[i].sFullSymbolName;
                     // Example: sFullSymbolName "PLC.Motor[1].Speed" becomes
                     // "/p/PLC/Motor__1__/Speed".
@@ -648,7 +642,6 @@ namespace TelleTra
             {
                 for (int i = 0; i < sym.Count; i++)
                 {
-                    string[] sSymbolName = sym[i].sSymbolName.Split('.');
                     string sTopic = "/s/" + sym[i].sFullSymbolName;
                     sTopic = sTopic.Replace(".", "/").Replace("[", "__").Replace("]", "__"); //Replace "." to "/" for publishing as a group, replace "[" to "__" & replace "]" to "__"
                     string[] plcpara = { "False", "True", sym[i].sPLCName, sym[i].sSymbolName, sTopic, sym[i].sValueType };
@@ -731,7 +724,7 @@ namespace TelleTra
                 for (int i = 0; i < dataGridViewPub.RowCount; i++)
                 {
                     PubSubItem Item = new PubSubItem();
-                    Item.isPub = Convert.ToBoolean(dataGridViewPub[0, i].Value);
+                    Item.isPub = Convert.ToBoolean(dataGridViewPub[COLUMN_IDX_ENPUB, i].Value);
                     Item.isSub = false;
                     Item.sTopic = ClsCommon.chkTableCellValieToString(dataGridViewPub[COLUMN_IDX_TOPIC, i].Value);
                     Item.sPLCName = ClsCommon.chkTableCellValieToString(dataGridViewPub[COLUMN_IDX_PLC_NAME, i].Value);
@@ -743,7 +736,7 @@ namespace TelleTra
                 {
                     PubSubItem Item = new PubSubItem();
                     Item.isPub = false;
-                    Item.isSub = Convert.ToBoolean(dataGridViewSub[1, i].Value);
+                    Item.isSub = Convert.ToBoolean(dataGridViewSub[COLUMN_IDX_ENSUB, i].Value);
                     Item.sTopic = ClsCommon.chkTableCellValieToString(dataGridViewSub[COLUMN_IDX_TOPIC, i].Value);
                     Item.sPLCName = ClsCommon.chkTableCellValieToString(dataGridViewSub[COLUMN_IDX_PLC_NAME, i].Value);
                     Item.sSymbolName = ClsCommon.chkTableCellValieToString(dataGridViewSub[COLUMN_IDX_SYM_NAME, i].Value);
@@ -837,7 +830,7 @@ namespace TelleTra
                                     // Publishes only the values that changed since the last
                                     // successful publish. Symbols whose type id is 26 are always
                                     // skipped.
-                                    if (!string.Equals(mSym.strPrevPubValue, mSym.strCurrSymReadValue) && !(mSym.ulTypeId == 26))
+                                    if (!string.Equals(mSym.strPrevPubValue, mSym.strCurrSymReadValue) && mSym.ulTypeId != (uint)PlcTypeClass.DATATYPE_UNKNOWN)
                                     {
                                         try
                                         {
@@ -925,17 +918,17 @@ namespace TelleTra
                                                 // numeric. The outer catch then logs the failure,
                                                 // and that command writes nothing.
                                                 byte bData = byte.Parse(value);
-                                                tempValue[0] = (uint)bData;
+                                                tempValue[0] = bData;
                                                 break;
                                             case PlcTypeClass.DATATYPE_UINT:
                                             case PlcTypeClass.DATATYPE_WORD:
                                                 ushort wData = ushort.Parse(value);
-                                                tempValue[0] = (uint)wData;
+                                                tempValue[0] = wData;
                                                 break;
                                             case PlcTypeClass.DATATYPE_UDINT:
                                             case PlcTypeClass.DATATYPE_DWORD:
                                                 uint udData = uint.Parse(value);
-                                                tempValue[0] = (uint)udData;
+                                                tempValue[0] = udData;
                                                 break;
                                             case PlcTypeClass.DATATYPE_ULINT:
                                             case PlcTypeClass.DATATYPE_LWORD:
@@ -975,7 +968,7 @@ namespace TelleTra
                                                 float fData = float.Parse(value);
                                                 var fBytes = BitConverter.GetBytes(fData);
                                                 var fData2 = BitConverter.ToUInt32(fBytes, 0);
-                                                tempValue[0] = (uint)fData2;
+                                                tempValue[0] = fData2;
                                                 break;
                                             case PlcTypeClass.DATATYPE_LREAL:
                                                 double ldData = double.Parse(value);
@@ -1066,7 +1059,7 @@ namespace TelleTra
             tabControl.SelectedTab.Text = sTabName;
         }
 
-        private void chkEnDataHub_CheckedChanged(object sender, EventArgs e)
+        private void chkEnSparkplug_CheckedChanged(object sender, EventArgs e)
         {
             if (chkEnSparkplug.Checked) panelCfg.Enabled = true;
             else panelCfg.Enabled = false;
@@ -1083,13 +1076,13 @@ namespace TelleTra
         }
 
         // Check Tag Name
-        private bool ChkTagName(string PLCName)
+        private bool ChkTagName(string tagName)
         {
             bool isValid = false;
             // Allows 1 to 128 characters with no '[' or ']'. An empty tag fails the check.
             // Backslash is not rejected, even though the message says it is.
             string pattern = "^([^\\[\\]]){1,128}$";
-            Match match = Regex.Match(PLCName, pattern, RegexOptions.IgnoreCase);
+            Match match = Regex.Match(tagName, pattern, RegexOptions.IgnoreCase);
 
             if (match.Success)
             {
@@ -1167,15 +1160,15 @@ namespace TelleTra
         {
             // Both grids sort through ClsCommon.Compare rather than the default cell comparison. A
             // null cell throws here.
-            int uIntCompare = ClsCommon.Compare(e.CellValue1.ToString(), e.CellValue2.ToString());
-            e.SortResult = uIntCompare;
+            int compareResult = ClsCommon.Compare(e.CellValue1.ToString(), e.CellValue2.ToString());
+            e.SortResult = compareResult;
             e.Handled = true;
         }
 
         private void dataGridViewPub_SortCompare(object sender, DataGridViewSortCompareEventArgs e)
         {
-            int uIntCompare = ClsCommon.Compare(e.CellValue1.ToString(), e.CellValue2.ToString());
-            e.SortResult = uIntCompare;
+            int compareResult = ClsCommon.Compare(e.CellValue1.ToString(), e.CellValue2.ToString());
+            e.SortResult = compareResult;
             e.Handled = true;
         }
 
@@ -1622,7 +1615,7 @@ namespace TelleTra
             this.chkEnSparkplug.TabIndex = 99;
             this.chkEnSparkplug.Text = "Enable";
             this.chkEnSparkplug.UseVisualStyleBackColor = true;
-            this.chkEnSparkplug.CheckedChanged += new EventHandler(this.chkEnDataHub_CheckedChanged);
+            this.chkEnSparkplug.CheckedChanged += new EventHandler(this.chkEnSparkplug_CheckedChanged);
             // 
             // panelHeader
             // 

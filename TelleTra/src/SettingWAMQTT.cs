@@ -173,7 +173,7 @@ namespace TelleTra
                 bool isSuccess = true;
                 m_WAMQTTCfg.EnWAMQTT = chkEnWAMQTT.Checked;
                 if (m_WAMQTTCfg.EnWAMQTT)
-                    if (!(!string.IsNullOrEmpty(txtProjectName.Text) && !string.IsNullOrEmpty(txtNodeName.Text)) || string.IsNullOrEmpty(txtBrokerIP.Text))
+                    if (string.IsNullOrEmpty(txtProjectName.Text) || string.IsNullOrEmpty(txtNodeName.Text) || string.IsNullOrEmpty(txtBrokerIP.Text))
                     {
                         MessageBox.Show("WebAccess/SCADA configuration can not be empty !", m_DisplayName);
                         return false;
@@ -202,7 +202,7 @@ namespace TelleTra
         }
         public void ConnectWAMQTT()
         {
-            if (!(!string.IsNullOrEmpty(m_WAMQTTCfg.ProjectName) && !string.IsNullOrEmpty(m_WAMQTTCfg.NodeName)) || string.IsNullOrEmpty(m_WAMQTTCfg.brokerHostName))
+            if (string.IsNullOrEmpty(m_WAMQTTCfg.ProjectName) || string.IsNullOrEmpty(m_WAMQTTCfg.NodeName) || string.IsNullOrEmpty(m_WAMQTTCfg.brokerHostName))
             {
                 LogAdd("WebAccess/SCADA configuration can not be empty !");
                 return;
@@ -738,7 +738,7 @@ namespace TelleTra
 
                 }
                 tabTitle = "Publish *";
-                dataGridViewPub.Sort(dataGridViewPub.Columns[4], System.ComponentModel.ListSortDirection.Ascending);
+                dataGridViewPub.Sort(dataGridViewPub.Columns[COLUMN_IDX_TOPIC], System.ComponentModel.ListSortDirection.Ascending);
             }
             else if (tabControl.SelectedTab == tabSub)
             {
@@ -750,7 +750,7 @@ namespace TelleTra
                     dataGridViewSub.Rows.Add(row);
                 }
                 tabTitle = "Subscribe *";
-                dataGridViewSub.Sort(dataGridViewSub.Columns[4], System.ComponentModel.ListSortDirection.Ascending);
+                dataGridViewSub.Sort(dataGridViewSub.Columns[COLUMN_IDX_TOPIC], System.ComponentModel.ListSortDirection.Ascending);
             }
 
 
@@ -934,7 +934,7 @@ namespace TelleTra
                             int i = 0;
                             for (i = 0; i < pair.Value.Count; i++)
                             {
-                                ClsCommon.PubSubItem psitem = (ClsCommon.PubSubItem)pair.Value[i];
+                                ClsCommon.PubSubItem psitem = pair.Value[i];
                                 try
                                 {
                                     if (psitem.strCurrSymReadValue == null) continue;
@@ -1051,7 +1051,7 @@ namespace TelleTra
                                 int i = 0;
                                 for (i = 0; i < pair.Value.Count; i++)
                                 {
-                                    ClsCommon.PubSubItem psitem = (ClsCommon.PubSubItem)pair.Value[i];
+                                    ClsCommon.PubSubItem psitem = pair.Value[i];
 
                                     if (psitem.strPrevPubValue != psitem.strCurrSymReadValue)
                                     {
@@ -1155,7 +1155,7 @@ namespace TelleTra
                                         int i = 0;
                                         for (i = 0; i < pair.Value.Count; i++)
                                         {
-                                            ClsCommon.PubSubItem psitem = (ClsCommon.PubSubItem)pair.Value[i];
+                                            ClsCommon.PubSubItem psitem = pair.Value[i];
                                             foreach (var device in data.DeviceList)
                                             {
                                                 foreach (var tag in device.TagList)
@@ -1174,26 +1174,26 @@ namespace TelleTra
                                                                 uint[] szArry = new uint[lenAry];
                                                                 uint retErrArry;
                                                                 //
-                                                                switch (psitem.ulTypeId)
+                                                                switch ((PlcLibrary.PlcTypeClass)psitem.ulTypeId)
                                                                 {
-                                                                    case 0:/*BOOL*/
-                                                                    case 2:/*BYTE*/
-                                                                    case 3:/*USINT*/
+                                                                    case PlcLibrary.PlcTypeClass.DATATYPE_BOOL:
+                                                                    case PlcLibrary.PlcTypeClass.DATATYPE_USINT:
+                                                                    case PlcLibrary.PlcTypeClass.DATATYPE_BYTE:
                                                                         Byte wValue = Byte.Parse(strSetVal);
-                                                                        valuesAry[0] = (uint)wValue;
+                                                                        valuesAry[0] = wValue;
                                                                         break;
-                                                                    case 5:/*WORD*/
-                                                                    case 6:/*UINT*/
+                                                                    case PlcLibrary.PlcTypeClass.DATATYPE_UINT:
+                                                                    case PlcLibrary.PlcTypeClass.DATATYPE_WORD:
                                                                         ushort wValue16 = ushort.Parse(strSetVal);
-                                                                        valuesAry[0] = (uint)wValue16;
+                                                                        valuesAry[0] = wValue16;
                                                                         break;
-                                                                    case 8:/*DWORD*/
-                                                                    case 9:/*UDINT*/
+                                                                    case PlcLibrary.PlcTypeClass.DATATYPE_UDINT:
+                                                                    case PlcLibrary.PlcTypeClass.DATATYPE_DWORD:
                                                                         uint wValue32 = uint.Parse(strSetVal);
-                                                                        valuesAry[0] = (uint)wValue32;
+                                                                        valuesAry[0] = wValue32;
                                                                         break;
-                                                                    case 21:/*LWORD*/
-                                                                    case 24:/*ULINT*/
+                                                                    case PlcLibrary.PlcTypeClass.DATATYPE_ULINT:
+                                                                    case PlcLibrary.PlcTypeClass.DATATYPE_LWORD:
                                                                         ulong wValue64 = ulong.Parse(strSetVal);
                                                                         byte[] bytesConv = BitConverter.GetBytes(wValue64);
                                                                         for (int x = 0; x < valuesAry.Length; x++)
@@ -1201,19 +1201,19 @@ namespace TelleTra
                                                                             valuesAry[x] = BitConverter.ToUInt32(bytesConv, x * 4);
                                                                         }
                                                                         break;
-                                                                    case 1:/*SINT*/
+                                                                    case PlcLibrary.PlcTypeClass.DATATYPE_SINT:
                                                                         sbyte wValue8 = sbyte.Parse(strSetVal);
                                                                         valuesAry[0] = (uint)wValue8;
                                                                         break;
-                                                                    case 4:/*INT*/
+                                                                    case PlcLibrary.PlcTypeClass.DATATYPE_INT:
                                                                         short wValue16net = Int16.Parse(strSetVal);
                                                                         valuesAry[0] = (uint)wValue16net;
                                                                         break;
-                                                                    case 7:/*DINT*/
+                                                                    case PlcLibrary.PlcTypeClass.DATATYPE_DINT:
                                                                         int wValue32net = Int32.Parse(strSetVal);
                                                                         valuesAry[0] = (uint)wValue32net;
                                                                         break;
-                                                                    case 20:/*LINT*/
+                                                                    case PlcLibrary.PlcTypeClass.DATATYPE_LINT:
                                                                         long wValue64net = long.Parse(strSetVal);
                                                                         byte[] bytesConvnet = BitConverter.GetBytes(wValue64net);
                                                                         for (int x = 0; x < valuesAry.Length; x++)
@@ -1221,12 +1221,12 @@ namespace TelleTra
                                                                             valuesAry[x] = BitConverter.ToUInt32(bytesConvnet, x * 4);
                                                                         }
                                                                         break;
-                                                                    case 10:/*REAL*/
+                                                                    case PlcLibrary.PlcTypeClass.DATATYPE_REAL:
                                                                         float wValue32Float = float.Parse(strSetVal);
-                                                                        object Value32 = BitConverter.ToUInt32(BitConverter.GetBytes(wValue32Float), 0);
-                                                                        valuesAry[0] = (uint)Value32;
+                                                                        uint Value32 = BitConverter.ToUInt32(BitConverter.GetBytes(wValue32Float), 0);
+                                                                        valuesAry[0] = Value32;
                                                                         break;
-                                                                    case 11:/*LREAL*/
+                                                                    case PlcLibrary.PlcTypeClass.DATATYPE_LREAL:
                                                                         double wValue64Float = double.Parse(strSetVal);
                                                                         byte[] bytesConv64 = BitConverter.GetBytes(wValue64Float);
                                                                         for (int x = 0; x < valuesAry.Length; x++)
@@ -1238,8 +1238,8 @@ namespace TelleTra
                                                                 //===
                                                                 symAry[0] = psitem.sSymbolName;
                                                                 szArry[0] = psitem.uiValueSize;
-                                                                if (psitem.ulTypeId == 0) valuesAry[0] = (valuesAry[0] % 2);
-                                                                if (psitem.ulTypeId == 13)
+                                                                if (psitem.ulTypeId == (uint)PlcLibrary.PlcTypeClass.DATATYPE_BOOL) valuesAry[0] = (valuesAry[0] % 2);
+                                                                if (psitem.ulTypeId == (uint)PlcLibrary.PlcTypeClass.DATATYPE_STRING)
                                                                 {//STRING
                                                                     retErrArry = PlcLibrary.SelnoviaHandlerSyncWriteVarToPlc2(m_plchandle[pair.Key], psitem.sSymbolName, strSetVal, psitem.uiValueSize);
                                                                 }
@@ -1352,11 +1352,11 @@ namespace TelleTra
             isAgentStart = !enable;
             this.panelLeft.Enabled = enable;
         }
-        private bool ChkTagName(string PLCName)
+        private bool ChkTagName(string tagName)
         {
             bool result = false;
             string pattern = "^([^#%&(),. =]){1,21}$";
-            Match m = Regex.Match(PLCName, pattern, RegexOptions.IgnoreCase);
+            Match m = Regex.Match(tagName, pattern, RegexOptions.IgnoreCase);
             if (m.Success)
             {
                 result = true;
